@@ -723,7 +723,7 @@ public partial class MenuButtonScript : MonoBehaviour
         Application.Quit();
     }
     //lvlChanger
-    int lvlChanger(int fsl)
+    public static int lvlChanger(int fsl)
     {
         if (fsl == 0)
         {

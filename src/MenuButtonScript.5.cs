@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using System.Collections;
 using System;
 using System.Text;
 using BazaarPlugin;
@@ -422,12 +423,12 @@ public partial class MenuButtonScript : MonoBehaviour
     /// values from a casual look at the preferences, and any change here must stay paired with
     /// decoood or saved progress will no longer load.
     /// </summary>
-    public string encoood(string input)
+    public static string encoood(string input)
     {
         var inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
         return System.Convert.ToBase64String(inputBytes);
     }
-    public string decoood(string input)
+    public static string decoood(string input)
     {
         var inputBytes = System.Convert.FromBase64String(input);
         return System.Text.Encoding.UTF8.GetString(inputBytes);
