@@ -1,0 +1,223 @@
+// Stand-in for the game's web server at games.example ("http://games.example/GamePr/<file>.php").
+// It keeps every device in memory and answers each .php file from what it has been sent.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+public class GameServer
+{
+    public List<string> hashes = new List<string>();
+
+    private class Device
+    {
+        public string Id;
+        public string Hash;
+        public string Name = "";
+        public int? Score;
+        public bool Redeemed;
+        public int Owed;
+        public string Data = "";
+    }
+
+    // Registration order; used as the tie-break when scores are equal.
+    private readonly List<Device> devices = new List<Device>();
+    private readonly Dictionary<string, Device> byHash = new Dictionary<string, Device>();
+    private readonly Dictionary<string, Device> byId = new Dictionary<string, Device>();
+    private readonly Random random = new Random();
+
+    // No '0' or '1' in ids, so an id can never be read as the game's "0" / "1" status values.
+    private const string IdChars = "abcdefghijklmnopqrstuvwxyz23456789";
+
+    public string Handle(string path, Dictionary<string, string> form)
+    {
+        string file = (path ?? "").TrimEnd('/');
+        file = file.Substring(file.LastIndexOf('/') + 1);
+        switch (file)
+        {
+            case "InsVsGvdv.php": return InsVsGvdv(form);
+            case "InsDv.php": return InsDv(form);
+            case "gvdv.php": return Gvdv(form);
+            case "slt.php": return Slt(form);
+            default: return "0";
+        }
+    }
+
+    private string InsVsGvdv(Dictionary<string, string> form)
+    {
+        string hash = Field(form, "CdMy");
+        hashes.Add(hash);
+        bool known = byHash.ContainsKey(hash);
+        Device me = FindOrRegister(hash);
+        string name = Field(form, "NmMr");
+        if (name != "")
+        {
+            me.Name = name;
+        }
+
+        if (Field(form, "upRn") != "1")
+        {
+            return "id:" + me.Id + "_st:0_" + (known ? "23000" : "0");
+        }
+        if (me.Redeemed)
+        {
+            return "id:" + me.Id + "_st:0_23000";
+        }
+        return "id:" + me.Id + "_st:" + Redeem(me, Field(form, "CdUr")) + "_0";
+    }
+
+    private string InsDv(Dictionary<string, string> form)
+    {
+        string hash = Field(form, "CdMy");
+        hashes.Add(hash);
+        Device me = FindOrRegister(hash);
+        int status = me.Redeemed ? 1 : Redeem(me, Field(form, "CdUr"));
+        return "st:" + status + "_id:" + me.Id + "_0";
+    }
+
+    private string Gvdv(Dictionary<string, string> form)
+    {
+        Device me;
+        if (!byId.TryGetValue(Field(form, "dvmy"), out me))
+        {
+            return "st:0_up:0";
+        }
+        int score;
+        if (int.TryParse(Field(form, "MSr"), out score))
+        {
+            me.Score = score;
+        }
+        me.Data = Field(form, "DatMy");
+        if (me.Owed > 0)
+        {
+            me.Owed--;
+            return "st:2_up:0";
+        }
+        return "st:0_up:0";
+    }
+
+    private string Slt(Dictionary<string, string> form)
+    {
+        Device me;
+        byId.TryGetValue(Field(form, "myDv"), out me);
+        if (me != null)
+        {
+            string name = Field(form, "NmMr");
+            if (name != "updated")
+            {
+                me.Name = name;
+            }
+            int score;
+            if (int.TryParse(Field(form, "MSr"), out score))
+            {
+                me.Score = score;
+            }
+        }
+
+        // An unreadable bound leaves that side of the band open.
+        int min, max;
+        if (!int.TryParse(Field(form, "mnScr"), out min))
+        {
+            min = int.MinValue;
+        }
+        if (!int.TryParse(Field(form, "mxScr"), out max))
+        {
+            max = int.MaxValue;
+        }
+        List<Device> global = devices
+            .Where(d => d.Score.HasValue && min <= d.Score.Value && d.Score.Value < max)
+            .OrderByDescending(d => d.Score.Value)
+            .Take(50)
+            .ToList();
+
+        bool withFriends = Field(form, "frGt") == "1";
+        List<Device> friends = new List<Device>();
+        if (withFriends)
+        {
+            foreach (string id in Field(form, "frArr").Split('@'))
+            {
+                Device friend;
+                if (byId.TryGetValue(id, out friend) && friend.Score.HasValue && !friends.Contains(friend))
+                {
+                    friends.Add(friend);
+                }
+            }
+            friends = friends.OrderByDescending(d => d.Score.Value).ToList();
+        }
+
+        if (global.Count == 0 && friends.Count == 0)
+        {
+            return "0";
+        }
+        string reply = Board(global, me);
+        if (withFriends)
+        {
+            reply += "@" + Board(friends, me);
+        }
+        return reply;
+    }
+
+    // The invite check shared by InsVsGvdv and InsDv: 2 when code is another device's id, else 1.
+    private int Redeem(Device me, string code)
+    {
+        Device friend;
+        if (!byId.TryGetValue(code, out friend) || friend == me)
+        {
+            return 1;
+        }
+        me.Redeemed = true;
+        friend.Owed++;
+        return 2;
+    }
+
+    private string Board(List<Device> list, Device me)
+    {
+        StringBuilder text = new StringBuilder();
+        foreach (Device d in list)
+        {
+            text.Append("Name:" + d.Name + "-Scr:" + (d == me ? "My" : "") + d.Score.Value + "-,");
+        }
+        return text.ToString();
+    }
+
+    private Device FindOrRegister(string hash)
+    {
+        Device device;
+        if (byHash.TryGetValue(hash, out device))
+        {
+            return device;
+        }
+        device = new Device { Id = NewId(), Hash = hash };
+        devices.Add(device);
+        byHash[hash] = device;
+        byId[device.Id] = device;
+        return device;
+    }
+
+    private string NewId()
+    {
+        string id;
+        do
+        {
+            char[] chars = new char[12];
+            for (int i = 0; i < chars.Length; i++)
+            {
+                chars[i] = IdChars[random.Next(IdChars.Length)];
+            }
+            id = new string(chars);
+        }
+        while (byId.ContainsKey(id));
+        return id;
+    }
+
+    private static string Field(Dictionary<string, string> form, string key)
+    {
+        string value;
+        if (form != null && key != null && form.TryGetValue(key, out value) && value != null)
+        {
+            return value;
+        }
+        return "";
+    }
+}
