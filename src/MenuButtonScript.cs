@@ -333,6 +333,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             PlayerPrefs.SetString("PLYdy", (System.DateTime.Now.Ticks / 10000L).ToString());
             chkFrstInsl();
+            runFrstDlg = true;
         }
         else
         {
@@ -370,6 +371,7 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             PlayerPrefs.SetInt("WjOjSVe", appVr);
         }
+        DvGftAndSndDt();
     }
 
     /// <summary>
