@@ -150,6 +150,7 @@ public partial class MenuButtonScript : MonoBehaviour
 				curValue = 0;
 				slidr.GetComponent<Slider>().maxValue = numLvs;
 				slidr.GetComponent<Slider>().value = curValue;
+				startFill = true;
 					
 
 				if (slctedFsl == lastfsl)

@@ -42,6 +42,8 @@ public static class Scenes
         m.fruit = Sprites(20);
         m.lg = Sprites(6);
         m.lgContain = new GameObject("lgContain");
+        // Its six leagues and two more children.
+        m.lgContain.transform.GetChild(7);
         m.Giyahan = new GameObject("Giyahan");
         m.SS = Hidden("SS");
         m.Dialog = Hidden("Dialog");

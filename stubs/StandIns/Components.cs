@@ -31,14 +31,7 @@ namespace UnityEngine
         public string text
         {
             get { return value; }
-            set
-            {
-                if (this.value != value)
-                {
-                    this.value = value;
-                    Engine.Print("text " + gameObject.path + ": " + value);
-                }
-            }
+            set { this.value = Engine.Shown(this, this.value, value); }
         }
     }
 

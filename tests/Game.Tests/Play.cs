@@ -44,6 +44,12 @@ public class Play
         return text.faConvert().Replace("\n", "\\n");
     }
 
+    // The game's clock: milliseconds, as it stores times in prefs.
+    public static long Now()
+    {
+        return DateTime.Now.Ticks / 10000;
+    }
+
     public static int Coins()
     {
         return int.Parse(MenuButtonScript.decoood(PlayerPrefs.GetString("lxRvCl", "NzA=")));
