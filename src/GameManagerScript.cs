@@ -13,7 +13,7 @@ public class GameManagerScript : MonoBehaviour
 {
     private List<GameObject> wrdBtn = new List<GameObject>();
     private List<GameObject> wrdTyp = new List<GameObject>();
-    private string ansTyp = "", soal, javab;
+    private string ansTyp = "", javab;
     private int gameState = 0, hlpNum, slctFsl, lastfsl, lastlvl, chType, numLvs, xRvC, muScr;
     private bool cnTch = true;
     private GameObject harfha, javabha, dialog, txError;
@@ -61,9 +61,8 @@ public class GameManagerScript : MonoBehaviour
         }
         string[] moama = Resources.Load<TextAsset>("riddles").text.Trim().Split('\n');
         string[] rdl = moama[lvl % moama.Length].Split('|');
-        soal = rdl[0].Trim();
         javab = rdl[1].Trim();
-        GameObject.Find("Soal").GetComponent<TextMesh>().text = Fa.faConvert(soal);
+        GameObject.Find("Soal").GetComponent<TextMesh>().text = Fa.faConvert(rdl[0].Trim());
 
         // MpScript has layouts for 5, 10, 15 and 20 levels only.
         if (numLvs < 25)

@@ -13,7 +13,6 @@ public class GameServer
     private class Device
     {
         public string Id;
-        public string Hash;
         public string Name = "";
         public int? Score;
         public bool Redeemed;
@@ -32,9 +31,7 @@ public class GameServer
 
     public string Handle(string path, Dictionary<string, string> form)
     {
-        string file = (path ?? "").TrimEnd('/');
-        file = file.Substring(file.LastIndexOf('/') + 1);
-        switch (file)
+        switch (path.Substring(path.LastIndexOf('/') + 1))
         {
             case "InsVsGvdv.php": return InsVsGvdv(form);
             case "InsDv.php": return InsDv(form);
@@ -188,7 +185,7 @@ public class GameServer
         {
             return device;
         }
-        device = new Device { Id = NewId(), Hash = hash };
+        device = new Device { Id = NewId() };
         devices.Add(device);
         byHash[hash] = device;
         byId[device.Id] = device;
@@ -214,10 +211,6 @@ public class GameServer
     private static string Field(Dictionary<string, string> form, string key)
     {
         string value;
-        if (form != null && key != null && form.TryGetValue(key, out value) && value != null)
-        {
-            return value;
-        }
-        return "";
+        return form.TryGetValue(key, out value) ? value : "";
     }
 }

@@ -52,7 +52,7 @@ namespace UnityEngine
         internal readonly string cls;
         internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
-        public AndroidJavaObject(string className, params object[] args)
+        public AndroidJavaObject(string className)
         {
             cls = className;
         }

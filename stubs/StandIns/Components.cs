@@ -122,11 +122,10 @@ namespace UnityEngine
     public class BoxCollider2D : Behaviour
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         internal bool Contains(Vector2 p)
         {
-            Vector2 c = (Vector2)transform.position + offset;
+            Vector2 c = transform.position;
             return System.Math.Abs(p.x - c.x) <= size.x / 2 && System.Math.Abs(p.y - c.y) <= size.y / 2;
         }
 

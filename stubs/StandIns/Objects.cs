@@ -19,36 +19,29 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject from = original is Component c ? c.gameObject : (GameObject)(Object)original;
-            GameObject copy = new GameObject(from.name + "(Clone)");
-            foreach (Component part in from.comps)
+            Component from = (Component)(Object)original;
+            GameObject copy = new GameObject(from.gameObject.name + "(Clone)");
+            foreach (Component part in from.gameObject.comps)
             {
                 if (!(part is Transform))
                 {
                     copy.AddComponent(part.GetType());
                 }
             }
-            return original is Component ? (T)(Object)copy.GetComponent(original.GetType()) : (T)(Object)copy;
+            return (T)(Object)copy.GetComponent(original.GetType());
         }
 
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject go)
+            GameObject go = (GameObject)obj;
+            if (go.activeInHierarchy)
             {
-                if (go.activeInHierarchy)
-                {
-                    Engine.Print("destroy " + go.path);
-                    Engine.Enabled(go, false);
-                }
-                go.transform.SetParent(null);
-                Engine.roots.Remove(go);
-                Drop(go);
+                Engine.Print("destroy " + go.path);
+                Engine.Enabled(go, false);
             }
-            else if (obj is Component c)
-            {
-                c.gameObject.comps.Remove(c);
-                Engine.scripts.Remove(c as MonoBehaviour);
-            }
+            go.transform.SetParent(null);
+            Engine.roots.Remove(go);
+            Drop(go);
         }
 
         static void Drop(GameObject go)
@@ -256,7 +249,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentT; }
-            set { SetParent(value); }
         }
 
         public int childCount

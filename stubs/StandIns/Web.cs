@@ -56,7 +56,6 @@ namespace UnityEngine
     {
         public readonly string text;
         public readonly string error;
-        public readonly bool isDone = true;
 
         public WWW(string url, WWWForm form)
         {
