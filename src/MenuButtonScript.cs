@@ -328,7 +328,8 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             if (xRvC > 200)
             {
-                PlayerPrefs.SetString("lxRvCl", encoood("" + 100));
+                xRvC = 100;
+                PlayerPrefs.SetString("lxRvCl", encoood("" + xRvC));
                 PlayerPrefs.SetInt("lxRvClFk", 90);
             }
             PlayerPrefs.SetString("PLYdy", (System.DateTime.Now.Ticks / 10000L).ToString());

@@ -40,6 +40,13 @@ namespace TapsellSDK
         static int ads;
         public static string answer = "ad";
 
+        // A new run is a new app: ad ids count from 1 again.
+        public static void Reset()
+        {
+            answer = "ad";
+            ads = 0;
+        }
+
         public static void initialize(string key)
         {
         }

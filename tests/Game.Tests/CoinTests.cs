@@ -79,6 +79,20 @@ public class CoinTests
     }
 
     [Fact]
+    public void AFirstLaunchOverMoreThanTwoHundredCoinsCapsTheBalanceForTheWholeSession()
+    {
+        Play p = new Play();
+        PlayerPrefs.SetInt("OpnMp", 1);
+        Play.SetCoins(345);
+        p.Start("Mp");
+        p.Do("click OpenAbout 0");
+        Assert.True(p.Saw("text About/8: 90"));
+        p.Do("click inV", "wait 0.1");
+        Assert.Equal(112, Play.Coins());
+        Assert.Equal("text About/8: 102", Last(p, "text About/8"));
+    }
+
+    [Fact]
     public void TheThirdVideoWithinAnHourLocksTheButtonForThreeHoursWithACountdown()
     {
         Play p = Map();
