@@ -1,8 +1,10 @@
 // Stand-in for the game's web server at games.example ("http://games.example/GamePr/<file>.php").
-// It keeps every device in memory and answers each .php file from what it has been sent.
+// It keeps every device in memory, and in a file once Open has named one (one device a line, its
+// fields escaped and tab-separated), and answers each .php file from what it has been sent.
 
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 
@@ -12,6 +14,7 @@ public class GameServer
 
     private class Device
     {
+        public string Hash;
         public string Id;
         public string Name = "";
         public int? Score;
@@ -25,20 +28,64 @@ public class GameServer
     private readonly Dictionary<string, Device> byHash = new Dictionary<string, Device>();
     private readonly Dictionary<string, Device> byId = new Dictionary<string, Device>();
     private readonly Random random = new Random();
+    private string file;
 
     // No '0' or '1' in ids, so an id can never be read as the game's "0" / "1" status values.
     private const string IdChars = "abcdefghijklmnopqrstuvwxyz23456789";
 
     public string Handle(string path, Dictionary<string, string> form)
     {
+        string reply;
         switch (path.Substring(path.LastIndexOf('/') + 1))
         {
-            case "InsVsGvdv.php": return InsVsGvdv(form);
-            case "InsDv.php": return InsDv(form);
-            case "gvdv.php": return Gvdv(form);
-            case "slt.php": return Slt(form);
+            case "InsVsGvdv.php": reply = InsVsGvdv(form); break;
+            case "InsDv.php": reply = InsDv(form); break;
+            case "gvdv.php": reply = Gvdv(form); break;
+            case "slt.php": reply = Slt(form); break;
             default: return "0";
         }
+        Save();
+        return reply;
+    }
+
+    // Loads the devices that an earlier run saved in path; every later request saves them there.
+    public void Open(string path)
+    {
+        file = path;
+        if (!File.Exists(path))
+        {
+            return;
+        }
+        foreach (string line in File.ReadAllLines(path))
+        {
+            string[] f = line.Split('\t').Select(Uri.UnescapeDataString).ToArray();
+            if (f.Length == 7)
+            {
+                Device device = new Device
+                {
+                    Hash = f[0], Id = f[1], Name = f[2], Score = f[3] == "" ? (int?)null : int.Parse(f[3]),
+                    Redeemed = f[4] == "1", Owed = int.Parse(f[5]), Data = f[6]
+                };
+                devices.Add(device);
+                byHash[f[0]] = device;
+                byId[device.Id] = device;
+            }
+        }
+    }
+
+    private void Save()
+    {
+        if (file == null)
+        {
+            return;
+        }
+        List<string> lines = new List<string>();
+        foreach (Device d in devices)
+        {
+            string[] f = { d.Hash, d.Id, d.Name, d.Score.ToString(), d.Redeemed ? "1" : "0", d.Owed.ToString(), d.Data };
+            lines.Add(string.Join("\t", f.Select(Uri.EscapeDataString)));
+        }
+        File.WriteAllLines(file, lines);
     }
 
     private string InsVsGvdv(Dictionary<string, string> form)
@@ -185,7 +232,7 @@ public class GameServer
         {
             return device;
         }
-        device = new Device { Id = NewId() };
+        device = new Device { Hash = hash, Id = NewId() };
         devices.Add(device);
         byHash[hash] = device;
         byId[device.Id] = device;

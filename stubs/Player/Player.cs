@@ -184,7 +184,7 @@ public class Player
 
     static void Main(string[] args)
     {
-        string scene = "Mp", prefs = "prefs.txt";
+        string scene = "Mp", prefs = "prefs.txt", server = "server.txt", phone = null;
         bool drag = false;
         for (int i = 0; i < args.Length; i++)
         {
@@ -196,6 +196,14 @@ public class Player
             {
                 prefs = args[++i];
             }
+            else if (args[i] == "--server" && i + 1 < args.Length)
+            {
+                server = args[++i];
+            }
+            else if (args[i] == "--phone" && i + 1 < args.Length)
+            {
+                phone = args[++i];
+            }
             else if (args[i] == "--drag")
             {
                 drag = true;
@@ -203,6 +211,11 @@ public class Player
         }
         Player player = new Player(drag);
         PlayerPrefs.Open(prefs);
+        player.server.Open(server);
+        if (phone != null)
+        {
+            Phone.androidId = phone;
+        }
         player.Start(scene);
         bool prompt = !Console.IsInputRedirected;
         string line = "";

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using StandIns;
@@ -74,6 +75,39 @@ public class ServerTests
         p.Do("wait 0.1");
         Assert.Equal(130, Play.Coins());
         Assert.False(p.Saw("show Canvas/4"));
+    }
+
+    // A new run of the player, as its start command makes it with --server, --prefs and --phone.
+    static Play Run(string server, string prefs, string androidId)
+    {
+        Play p = new Play();
+        PlayerPrefs.Open(prefs);
+        p.player.server.Open(server);
+        Phone.androidId = androidId;
+        return p.Start("Mp");
+    }
+
+    [Fact]
+    public void TheInvitersRewardReachesItOnALaterRunThroughTheServersFile()
+    {
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        string server = Path.Combine(dir, "server.txt"), a = Path.Combine(dir, "a.txt");
+        Run(server, a, "aaaa0000aaaa0000").Do("wait 0.1");
+        string friend = PlayerPrefs.GetString("HDmDv");
+
+        Play p = Run(server, Path.Combine(dir, "b.txt"), "bbbb1111bbbb1111");
+        p.Do("wait 4.6");
+        Redeem(p, friend);
+        Assert.True(p.Saw("hide Canvas/13"));
+
+        p = Run(server, a, "aaaa0000aaaa0000");
+        p.Do("wait 0.1");
+        Assert.True(p.Saw("text Canvas/4/1/0: " + Play.Fa("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید")));
+        Assert.Equal(130, Play.Coins());
+        p = Run(server, a, "aaaa0000aaaa0000");
+        p.Do("wait 0.1");
+        Assert.False(p.Saw("show Canvas/4"));
+        Directory.Delete(dir, true);
     }
 
     [Fact]
