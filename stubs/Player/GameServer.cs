@@ -59,17 +59,11 @@ public class GameServer
         foreach (string line in File.ReadAllLines(path))
         {
             string[] f = line.Split('\t').Select(Uri.UnescapeDataString).ToArray();
-            if (f.Length == 7)
+            Add(new Device
             {
-                Device device = new Device
-                {
-                    Hash = f[0], Id = f[1], Name = f[2], Score = f[3] == "" ? (int?)null : int.Parse(f[3]),
-                    Redeemed = f[4] == "1", Owed = int.Parse(f[5]), Data = f[6]
-                };
-                devices.Add(device);
-                byHash[f[0]] = device;
-                byId[device.Id] = device;
-            }
+                Hash = f[0], Id = f[1], Name = f[2], Score = f[3] == "" ? (int?)null : int.Parse(f[3]),
+                Redeemed = f[4] == "1", Owed = int.Parse(f[5]), Data = f[6]
+            });
         }
     }
 
@@ -233,10 +227,15 @@ public class GameServer
             return device;
         }
         device = new Device { Hash = hash, Id = NewId() };
-        devices.Add(device);
-        byHash[hash] = device;
-        byId[device.Id] = device;
+        Add(device);
         return device;
+    }
+
+    private void Add(Device device)
+    {
+        devices.Add(device);
+        byHash[device.Hash] = device;
+        byId[device.Id] = device;
     }
 
     private string NewId()
