@@ -91,7 +91,7 @@ public partial class MenuButtonScript : MonoBehaviour
             // gfDgShw is cleared so the install reward is paid only once. Its old value also chose
             // the name from gft and must be in the range 1 to 6.
             gfDgShw = 0;
-            xRvC = xRvC + 30;
+            xRvC = xRvC + 50;
             PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
             PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
             PlaySound(alllaudio[0]);

@@ -434,15 +434,22 @@ public partial class MenuButtonScript : MonoBehaviour
             Mtr.transform.GetChild(3).gameObject.SetActive(false);
             Mtr.transform.GetChild(4).gameObject.SetActive(false);
             Mtr.transform.GetChild(5).gameObject.SetActive(false);
-            // Only scarecrows 1, 3 and 5 have a model under Mtr. For 2 and 4, every model stays
-            // hidden.
+            // Scarecrow n's model is child n - 1 of Mtr.
             if (slcMt == 1)
             {
                 Mtr.transform.GetChild(0).gameObject.SetActive(true);
             }
+            else if (slcMt == 2)
+            {
+                Mtr.transform.GetChild(1).gameObject.SetActive(true);
+            }
             else if (slcMt == 3)
             {
                 Mtr.transform.GetChild(2).gameObject.SetActive(true);
+            }
+            else if (slcMt == 4)
+            {
+                Mtr.transform.GetChild(3).gameObject.SetActive(true);
             }
             else if (slcMt == 5)
             {

@@ -762,9 +762,9 @@ public partial class MenuButtonScript : MonoBehaviour
                         cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
                         cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
                         gfDgShw = 0;
-                        // The balance is read for the dialog before the 30 coins are added, so the
+                        // The balance is read for the dialog before the 50 coins are added, so the
                         // counter shown is the old value.
-                        xRvC += 30;
+                        xRvC += 50;
                         PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
                         PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
 

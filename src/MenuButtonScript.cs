@@ -123,9 +123,17 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             Mtr.transform.GetChild(0).gameObject.SetActive(true);
         }
+        else if (slcMt == 2)
+        {
+            Mtr.transform.GetChild(1).gameObject.SetActive(true);
+        }
         else if (slcMt == 3)
         {
             Mtr.transform.GetChild(2).gameObject.SetActive(true);
+        }
+        else if (slcMt == 4)
+        {
+            Mtr.transform.GetChild(3).gameObject.SetActive(true);
         }
         else if (slcMt == 5)
         {
@@ -356,9 +364,9 @@ public partial class MenuButtonScript : MonoBehaviour
                     Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + hzayn[gfDgShw]);
                 cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
                 cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
-                // Adds the 30-coin grant and saves it both encoded and as xRvC - 10. The label
+                // Adds the 50-coin grant and saves it both encoded and as xRvC - 10. The label
                 // above shows the balance before this change.
-                xRvC += 30;
+                xRvC += 50;
                 PlayerPrefs.SetString("lxRvCl", encoood("" + xRvC));
                 PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
                 gfDgShw = 0;

@@ -62,6 +62,16 @@ public class FarmTests
         Assert.True(p.Saw("hide MatrGrp/0"));
         Assert.True(p.Saw("show MatrGrp/2"));
         Assert.True(p.Saw("show MatrGrp/6"));
+
+        // Scarecrows 2 and 4 stand as children 1 and 3, on selection and at the next launch.
+        Set("DmYsTwH", 1);
+        p.Start("Mp");
+        p.Do("click OpenMtrDlg", "click SlctMt 2");
+        Assert.True(p.Saw("show MatrGrp/1"));
+        p.lines.Clear();
+        Set("FGoMrSl", 4);
+        p.Start("Mp");
+        Assert.True(p.Saw("show MatrGrp/3"));
     }
 
     [Fact]
@@ -256,15 +266,15 @@ public class FarmTests
         Assert.True(p.Saw("text Canvas/4/1/0: " + Play.Fa(" +50 سکه جایزه نصب\nبازی چوپان")));
         string invite = "text Canvas/4/1/0: " + Play.Fa("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید");
         Assert.False(p.Saw(invite));
-        Assert.Equal(100, Play.Coins());
+        Assert.Equal(120, Play.Coins());
         p.Do("click ContinWht");
         Assert.True(p.Saw(invite));
-        Assert.Equal(160, Play.Coins());
+        Assert.Equal(180, Play.Coins());
         Assert.Equal(60, PlayerPrefs.GetInt("SrvCCdv"));
         p.lines.Clear();
         p.Do("click ContinWht");
         Assert.Equal(new[] { "hide Canvas/4" }, p.lines.FindAll(l => l.Contains("Canvas/4")).ToArray());
-        Assert.Equal(160, Play.Coins());
+        Assert.Equal(180, Play.Coins());
     }
 
     static Play Ads(int next, int door)

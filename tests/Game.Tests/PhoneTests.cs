@@ -16,13 +16,21 @@ public class PhoneTests
         PlayerPrefs.SetInt("OpnMp", 1);
         p.Start("Mp");
         Assert.True(p.Saw(Reward + Play.Fa(" +50 سکه جایزه نصب\nبازی " + "سلطان قلبها")));
-        Assert.Equal(coins + 30, Play.Coins());
+        Assert.Equal(coins + 50, Play.Coins());
         Assert.Equal(2, PlayerPrefs.GetInt("ZappinsFt2"));
         p.lines.Clear();
         PlayerPrefs.SetInt("OpnMp", 1);
         p.Start("Mp");
         Assert.DoesNotContain(p.lines, l => l.StartsWith(Reward));
-        Assert.Equal(coins + 30, Play.Coins());
+        Assert.Equal(coins + 50, Play.Coins());
+
+        // Opening in the house past the tutorial, the reward comes when the opening hands over.
+        PlayerPrefs.SetInt("HYOhpNmzz", 14);
+        p.Do("install ir.bririvan.choopan");
+        p.Start("Mp");
+        p.Do("wait 4.6");
+        Assert.True(p.Saw(Reward + Play.Fa(" +50 سکه جایزه نصب\nبازی " + "چوپان")));
+        Assert.Equal(coins + 100, Play.Coins());
     }
 
     [Fact]
@@ -34,9 +42,9 @@ public class PhoneTests
         int coins = Play.Coins();
         p.Do("click OpenAbout 0", "pause", "install ir.bririvan.choopan", "resume");
         Assert.True(p.Saw(Reward + Play.Fa(" +50 سکه جایزه نصب\nبازی " + "چوپان")));
-        Assert.Equal(coins + 30, Play.Coins());
+        Assert.Equal(coins + 50, Play.Coins());
         p.Do("click ContinWht", "pause", "resume");
-        Assert.Equal(coins + 30, Play.Coins());
+        Assert.Equal(coins + 50, Play.Coins());
     }
 
     [Fact]
