@@ -45,7 +45,7 @@ public class InputWord : MonoBehaviour
     {
         Vector2 position = CurrentTouchPosition;
 
-        RaycastHit2D[] hit = Physics2D.RaycastAll(position, position, .5f);
+        RaycastHit2D[] hit = Physics2D.RaycastAll(position, new Vector2(0f, 0f), .5f);
         if (hit.Length > 0)
         {
             RaycastHit2D tch = hit[0];

@@ -61,7 +61,7 @@ public partial class MenuButtonScript : MonoBehaviour
         // The hand trigger is delayed until the panel's current opening animation has had time to
         // finish.
         StartCoroutine(StartHnd(hlpsObj, showHnd, poss, degg, trigger));
-        if (hlpNmMz == 0 || hlpNmMz == 2 || hlpNmMz == 3 || hlpNmMz == 4 || hlpNmMz == 5 || hlpNmMz == 7)
+        if (hlpNmMz == 0 || hlpNmMz == 2 || hlpNmMz == 3 || hlpNmMz == 5 || hlpNmMz == 7)
         {
             hlpsObj.transform.GetChild(0).localPosition = new Vector2(0f, 2.5f);
         }

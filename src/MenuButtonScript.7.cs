@@ -222,12 +222,11 @@ public partial class MenuButtonScript : MonoBehaviour {
                 if (lstFr.Length < 10)
                 {
                     PlayerPrefs.SetString("FGuuFr", inptFr);
+                    ScoreCircle.transform.GetChild(3).gameObject.GetComponentInChildren<TextMesh>().text = "1";
                 }
                 else
                 {
                     PlayerPrefs.SetString("FGuuFr", lstFr + "@" + inptFr);
-                    // The friend counter is updated only on the append path, so it does not change
-                    // when the first friend is added.
                     ScoreCircle.transform.GetChild(3).gameObject.GetComponentInChildren<TextMesh>().text = (lstFr + "@" + inptFr).Split('@').Length + "";
                 }
 
