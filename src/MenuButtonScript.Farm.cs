@@ -83,10 +83,10 @@ public partial class MenuButtonScript : MonoBehaviour
             state = 18;
             string[] gft = { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
             cnvs.transform.GetChild(4).gameObject.SetActive(true);
-            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = System.Collections.Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gft[gfDgShw]);
+            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gft[gfDgShw]);
             // The on-screen total is xRvC - 10, read before the reward is added, so the dialog
             // shows the balance from before this grant.
-            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = System.Collections.Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
             // gfDgShw is cleared so the install reward is paid only once. Its old value also chose
             // the name from gft and must be in the range 1 to 6.
@@ -119,7 +119,7 @@ public partial class MenuButtonScript : MonoBehaviour
             Khane.transform.GetChild(1).GetChild(7).GetChild(1).GetComponent<SpriteRenderer>().color = UnityEngine.Color.white;
             Khane.transform.GetChild(1).GetChild(7).GetChild(1).GetComponent<Animator>().enabled = false;
             cnvs.transform.GetChild(14).gameObject.SetActive(true);
-            cnvs.transform.GetChild(14).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = System.Collections.Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(14).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
 
 
             if (lastfsl <= 3)
@@ -144,7 +144,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 else
                     mh = (int)Random.Range(10, 25);
 
-                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = System.Collections.Fa.faConvert("کمک اهالی روستا " + mh + "  : سکه ");
+                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("کمک اهالی روستا " + mh + "  : سکه ");
                 xRvC = xRvC + mh;
                 allIncom = allIncom + mh;
             }
@@ -161,7 +161,7 @@ public partial class MenuButtonScript : MonoBehaviour
             if (ntShwKg == 0 && hlpNmMz >= 12)
             {
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(1).transform.GetChild(0).gameObject.SetActive(true);
-                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(5).GetComponent<Text>().text = System.Collections.Fa.faConvert("کلاغ ها محصولات رو خراب کردن! مترسک رو عوض کن");
+                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(5).GetComponent<Text>().text = Fa.faConvert("کلاغ ها محصولات رو خراب کردن! مترسک رو عوض کن");
                 noClexchlCrw = 1;
             }
             else
@@ -191,7 +191,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 parentSprite.transform.GetChild(i).transform.GetChild(noClexchlCrw).gameObject.SetActive(true);
             }
      
-            cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = System.Collections.Fa.faConvert("مجموع  " + allIncom + " = ");
+            cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = Fa.faConvert("مجموع  " + allIncom + " = ");
 
         }
     }
@@ -234,13 +234,13 @@ public partial class MenuButtonScript : MonoBehaviour
             PlayerPrefs.SetInt("EEDDccc", allFromEg + mh);
 
 
-            EgTx.text = System.Collections.Fa.faConvert(mh + " سکه ");
+            EgTx.text = Fa.faConvert(mh + " سکه ");
             xRvC = xRvC + mh;
             allIncom = allIncom + mh;
             PlayerPrefs.SetString("lxRvCl",encoood(xRvC.ToString()));
             PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
 
-            cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = System.Collections.Fa.faConvert("مجموع  " + allIncom + " = ");
+            cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = Fa.faConvert("مجموع  " + allIncom + " = ");
 
         }
     }
@@ -269,8 +269,8 @@ public partial class MenuButtonScript : MonoBehaviour
 
             state = 18;
             cnvs.transform.GetChild(4).gameObject.SetActive(true);
-            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = System.Collections.Fa.faConvert("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید");
-            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = System.Collections.Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید");
+            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
             xRvC = xRvC + 60;
             PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
@@ -368,12 +368,12 @@ public partial class MenuButtonScript : MonoBehaviour
                 }
                 else
                 {
-                    txtDcrErr.GetComponentInChildren<TextMesh>().text = System.Collections.Fa.faConvert("هر 5 ساعت از مزرعه سکه بگیر!");
+                    txtDcrErr.GetComponentInChildren<TextMesh>().text = Fa.faConvert("هر 5 ساعت از مزرعه سکه بگیر!");
                 }
             }
             else
             {
-                txtDcrErr.GetComponentInChildren<TextMesh>().text = System.Collections.Fa.faConvert("این آیتم در فصل  " + thisfsl + " باز میشود");
+                txtDcrErr.GetComponentInChildren<TextMesh>().text = Fa.faConvert("این آیتم در فصل  " + thisfsl + " باز میشود");
             }
 
 
@@ -592,7 +592,7 @@ public partial class MenuButtonScript : MonoBehaviour
             PlayerPrefs.SetInt("strdlg", 3);
 
             cnvs.transform.GetChild(5).gameObject.SetActive(true);
-            cnvs.transform.GetChild(5).transform.GetChild(0).transform.GetChild(1).transform.GetChild(3).GetComponent<Text>().text = System.Collections.Fa.faConvert("لطفا با حمایت از بازی  و \nثبت امتیاز ،  تیم ما را در\nمسیر توسعه بازی دلگرم\nکنید");
+            cnvs.transform.GetChild(5).transform.GetChild(0).transform.GetChild(1).transform.GetChild(3).GetComponent<Text>().text = Fa.faConvert("لطفا با حمایت از بازی  و \nثبت امتیاز ،  تیم ما را در\nمسیر توسعه بازی دلگرم\nکنید");
         }
     }
     void playEffectSd()
