@@ -14,7 +14,7 @@ public class GameManagerScript : MonoBehaviour
     private List<GameObject> wrdBtn = new List<GameObject>();
     private List<GameObject> wrdTyp = new List<GameObject>();
     private string ansTyp = "", javab;
-    private int gameState = 0, hlpNum, slctFsl, lastfsl, lastlvl, chType, numLvs, xRvC, muScr;
+    private int gameState = 0, hlpNum, slctFsl, lastfsl, lastlvl, chType, numLvs, coins, muScr;
     private bool cnTch = true;
     private GameObject harfha, javabha, dialog, txError;
     private readonly string[] horof = { "ا", "ب", "پ", "ت", "ج", "چ", "د", "ر", "ز", "س", "ش", "ف", "ک", "گ", "ل", "م", "ن", "و", "ه", "ی" };
@@ -26,8 +26,8 @@ public class GameManagerScript : MonoBehaviour
         lastlvl = PlayerPrefs.GetInt("yWhlv");
         chType = PlayerPrefs.GetInt("HwLLch");
         hlpNum = PlayerPrefs.GetInt("GYOhpNm");
-        xRvC = int.Parse(MenuButtonScript.decoood(PlayerPrefs.GetString("lxRvCl", "NzA=")));
-        muScr = int.Parse(MenuButtonScript.decoood(PlayerPrefs.GetString("uHnScll", "MTA=")));
+        coins = int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("lxRvCl", "NzA=")));
+        muScr = int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
         if (slctFsl == 0)
         {
             numLvs = 5;
@@ -187,7 +187,7 @@ public class GameManagerScript : MonoBehaviour
             gameState = 1;
             // The score carries the same offset of 10 as in MenuButtonScript.load0.
             muScr += 10;
-            PlayerPrefs.SetString("uHnScll", MenuButtonScript.encoood(muScr + ""));
+            PlayerPrefs.SetString("uHnScll", MenuButtonScript.encode(muScr + ""));
             PlayerPrefs.SetInt("tGvScFk", muScr - 10);
             // Only a season level of the current season moves the progress on, as
             // MenuButtonScript.levelup() does at the season's end.
@@ -227,17 +227,17 @@ public class GameManagerScript : MonoBehaviour
         txError.GetComponent<Animator>().SetTrigger("RunScaleFade");
     }
 
-    public void SaveCc(int AdxRvC, string itemName)
+    public void SaveCc(int addCoins, string itemName)
     {
-        xRvC += AdxRvC;
-        PlayerPrefs.SetString("lxRvCl", MenuButtonScript.encoood(xRvC + ""));
-        PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+        coins += addCoins;
+        PlayerPrefs.SetString("lxRvCl", MenuButtonScript.encode(coins + ""));
+        PlayerPrefs.SetInt("lxRvClFk", coins - 10);
         PlayerPrefs.SetInt(itemName, PlayerPrefs.GetInt(itemName, 0) + 1);
     }
 
     public void UpdateCc()
     {
-        GameObject.Find("Sekke").GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+        GameObject.Find("Sekke").GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
     }
 
     public void hideDialog()

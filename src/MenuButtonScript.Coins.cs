@@ -21,10 +21,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 1;
-            PlayerPrefs.SetString("FGoMrSl", encoood(1 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(1 + ""));
 
             mtHvOn = 1;
-            PlayerPrefs.SetString("BnGdOnH", encoood(1 + ""));
+            PlayerPrefs.SetString("BnGdOnH", encode(1 + ""));
             // Ticks / 10000 is milliseconds, and 172800000 ms is 48 hours, so the chosen helper
             // stays active until now + 48 h. Each grant restarts this window and does not add to
             // it.
@@ -41,10 +41,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 1;
-            PlayerPrefs.SetString("FGoMrSl", encoood(1 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(1 + ""));
 
             mtHvOn = 1;
-            PlayerPrefs.SetString("BnGdOnH", encoood(1 + ""));
+            PlayerPrefs.SetString("BnGdOnH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
@@ -58,10 +58,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 2;
-            PlayerPrefs.SetString("FGoMrSl", encoood(2 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(2 + ""));
 
             mtHvTw = 1;
-            PlayerPrefs.SetString("DmYsTwH", encoood(1 + ""));
+            PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
@@ -72,22 +72,22 @@ public partial class MenuButtonScript : MonoBehaviour
         if (numG == 22)
         {
 
-            // xRvC keeps the coin balance 10 above what the player sees, and every display shows
-            // xRvC - 10. So 310 here means a visible balance of at least 300, and spending 300
+            // The stored coins are kept 10 above what the player sees, and every display shows
+            // coins - 10. So 310 here means a visible balance of at least 300, and spending 300
             // leaves at least 10 of hidden base.
-            if (xRvC >= 300 + 10)
+            if (coins >= 300 + 10)
             {
                 timeRunMt = 14;
-                xRvC -= 300;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
+                coins -= 300;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
                 // lxRvClFk mirrors the visible balance as a plain int beside the encoded value, so
                 // every coin change must update both keys together.
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 slcMt = 2;
-                PlayerPrefs.SetString("FGoMrSl", encoood(2 + ""));
+                PlayerPrefs.SetString("FGoMrSl", encode(2 + ""));
 
                 mtHvTw = 1;
-                PlayerPrefs.SetString("DmYsTwH", encoood(1 + ""));
+                PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
@@ -113,10 +113,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 3;
-            PlayerPrefs.SetString("FGoMrSl", encoood(3 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(3 + ""));
 
             mtHvThr = 1;
-            PlayerPrefs.SetString("SnQrThrH", encoood(1 + ""));
+            PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
@@ -127,17 +127,17 @@ public partial class MenuButtonScript : MonoBehaviour
         if (numG == 32)
         {
 
-            if (xRvC >= 300 + 10)
+            if (coins >= 300 + 10)
             {
                 timeRunMt = 14;
-                xRvC -= 300;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                coins -= 300;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 slcMt = 3;
-                PlayerPrefs.SetString("FGoMrSl", encoood(3 + ""));
+                PlayerPrefs.SetString("FGoMrSl", encode(3 + ""));
 
                 mtHvThr = 1;
-                PlayerPrefs.SetString("SnQrThrH", encoood(1 + ""));
+                PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
@@ -161,10 +161,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 4;
-            PlayerPrefs.SetString("FGoMrSl", encoood(4 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(4 + ""));
 
             mtHvFor = 1;
-            PlayerPrefs.SetString("ZxJuFrrH", encoood(1 + ""));
+            PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
@@ -175,17 +175,17 @@ public partial class MenuButtonScript : MonoBehaviour
         if (numG == 42)
         {
 
-            if (xRvC >= 300 + 10)
+            if (coins >= 300 + 10)
             {
                 timeRunMt = 14;
-                xRvC -= 300;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                coins -= 300;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 slcMt = 4;
-                PlayerPrefs.SetString("FGoMrSl", encoood(4 + ""));
+                PlayerPrefs.SetString("FGoMrSl", encode(4 + ""));
 
                 mtHvFor = 1;
-                PlayerPrefs.SetString("ZxJuFrrH", encoood(1 + ""));
+                PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
@@ -210,10 +210,10 @@ public partial class MenuButtonScript : MonoBehaviour
             OvrOpn = false;
             timeRunMt = 14;
             slcMt = 5;
-            PlayerPrefs.SetString("FGoMrSl", encoood(5 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(5 + ""));
 
             mtHvFiv = 1;
-            PlayerPrefs.SetString("TbHmFvvH", encoood(1 + ""));
+            PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
@@ -224,17 +224,17 @@ public partial class MenuButtonScript : MonoBehaviour
         if (numG == 52)
         {
 
-            if (xRvC >= 300 + 10)
+            if (coins >= 300 + 10)
             {
                 timeRunMt = 14;
-                xRvC -= 300;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                coins -= 300;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 slcMt = 5;
-                PlayerPrefs.SetString("FGoMrSl", encoood(5 + ""));
+                PlayerPrefs.SetString("FGoMrSl", encode(5 + ""));
 
                 mtHvFiv = 1;
-                PlayerPrefs.SetString("TbHmFvvH", encoood(1 + ""));
+                PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
@@ -264,17 +264,17 @@ public partial class MenuButtonScript : MonoBehaviour
         if (MtrNum == 4)
         {
             slcMt = 4;
-            PlayerPrefs.SetString("FGoMrSl", encoood(4 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(4 + ""));
 
             mtHvFor = 1;
-            PlayerPrefs.SetString("ZxJuFrrH", encoood(1 + ""));
+            PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
         }
         else if (MtrNum == 5)
         {
             slcMt = 5;
-            PlayerPrefs.SetString("FGoMrSl", encoood(5 + ""));
+            PlayerPrefs.SetString("FGoMrSl", encode(5 + ""));
             mtHvFiv = 1;
-            PlayerPrefs.SetString("TbHmFvvH", encoood(1 + ""));
+            PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
         }
 
         PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
@@ -419,16 +419,16 @@ public partial class MenuButtonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// This is plain Base64 of the UTF-8 bytes, and decoood reverses it exactly. It only hides
+    /// This is plain Base64 of the UTF-8 bytes, and decode reverses it exactly. It only hides
     /// values from a casual look at the preferences, and any change here must stay paired with
-    /// decoood or saved progress will no longer load.
+    /// decode or saved progress will no longer load.
     /// </summary>
-    public static string encoood(string input)
+    public static string encode(string input)
     {
         var inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
         return System.Convert.ToBase64String(inputBytes);
     }
-    public static string decoood(string input)
+    public static string decode(string input)
     {
         var inputBytes = System.Convert.FromBase64String(input);
         return System.Text.Encoding.UTF8.GetString(inputBytes);
@@ -437,33 +437,33 @@ public partial class MenuButtonScript : MonoBehaviour
     private void load0()
     {
 
-        // Encoded values go through decoood and int.Parse, so a key holding text that is not
+        // Encoded values go through decode and int.Parse, so a key holding text that is not
         // Base64 or not an integer throws here and stops the rest of the load.
-        xRvC = int.Parse(decoood(PlayerPrefs.GetString("lxRvCl", "NzA=")));
+        coins = int.Parse(decode(PlayerPrefs.GetString("lxRvCl", "NzA=")));
         // If the plain copy is missing, it falls back to the visible balance, which is the encoded
         // value minus 10.
-        xRvCFk = PlayerPrefs.GetInt("lxRvClFk", xRvC - 10);
+        coinsFk = PlayerPrefs.GetInt("lxRvClFk", coins - 10);
         lastlvl = PlayerPrefs.GetInt("yWhlv");
         lastfsl = PlayerPrefs.GetInt("qWhfs", lastfsl);
         fslbefor = PlayerPrefs.GetInt("qWhbeffs");
         sound = PlayerPrefs.GetInt("sound");
-        tlCC = int.Parse(decoood(PlayerPrefs.GetString("FGLtl", "MA==")));
-        insCC = int.Parse(decoood(PlayerPrefs.GetString("PVGLin", "MA==")));
+        tlCC = int.Parse(decode(PlayerPrefs.GetString("FGLtl", "MA==")));
+        insCC = int.Parse(decode(PlayerPrefs.GetString("PVGLin", "MA==")));
         shwEmtz = PlayerPrefs.GetInt("strdlg");
         openMp = PlayerPrefs.GetInt("OpnMp");
-        muScr = int.Parse(decoood(PlayerPrefs.GetString("uHnScll", "MTA=")));
+        muScr = int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
         FkmuScr = PlayerPrefs.GetInt("tGvScFk", muScr - 10);
         frstCk = PlayerPrefs.GetInt("XCkfrt");
         openDr = PlayerPrefs.GetInt("WwOpnD");
         hlpNmMz = PlayerPrefs.GetInt("HYOhpNmzz");
         svVr = PlayerPrefs.GetInt("WjOjSVe");
-        slcMt = int.Parse(decoood(PlayerPrefs.GetString("FGoMrSl", "MA==")));
+        slcMt = int.Parse(decode(PlayerPrefs.GetString("FGoMrSl", "MA==")));
 
-        mtHvOn = int.Parse(decoood(PlayerPrefs.GetString("BnGdOnH", "MA==")));
-        mtHvTw = int.Parse(decoood(PlayerPrefs.GetString("DmYsTwH", "MA==")));
-        mtHvThr = int.Parse(decoood(PlayerPrefs.GetString("SnQrThrH", "MA==")));
-        mtHvFor = int.Parse(decoood(PlayerPrefs.GetString("ZxJuFrrH", "MA==")));
-        mtHvFiv = int.Parse(decoood(PlayerPrefs.GetString("TbHmFvvH", "MA==")));
+        mtHvOn = int.Parse(decode(PlayerPrefs.GetString("BnGdOnH", "MA==")));
+        mtHvTw = int.Parse(decode(PlayerPrefs.GetString("DmYsTwH", "MA==")));
+        mtHvThr = int.Parse(decode(PlayerPrefs.GetString("SnQrThrH", "MA==")));
+        mtHvFor = int.Parse(decode(PlayerPrefs.GetString("ZxJuFrrH", "MA==")));
+        mtHvFiv = int.Parse(decode(PlayerPrefs.GetString("TbHmFvvH", "MA==")));
 
         ntShwKg = PlayerPrefs.GetInt("KwKggSw", 1);
         string timetosetinapp = ((System.DateTime.Now.Ticks / 10000L)).ToString();
@@ -481,12 +481,12 @@ public partial class MenuButtonScript : MonoBehaviour
 
     }
 
-    public void SaveCc(int AdxRvC, string itemName)
+    public void SaveCc(int addCoins, string itemName)
     {
         finshBy = true;
-        xRvC += AdxRvC;
-        PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-        PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+        coins += addCoins;
+        PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+        PlayerPrefs.SetInt("lxRvClFk", coins - 10);
         int itemCount = PlayerPrefs.GetInt(itemName, 0);
         PlayerPrefs.SetInt(itemName, itemCount + 1);
     }
@@ -494,7 +494,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
     public void UpdateCc()
     {
-        SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
+        SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
     }
 
     public void enterShop(int fromState)
@@ -509,7 +509,7 @@ public partial class MenuButtonScript : MonoBehaviour
             PlaySound(alllaudio[2]);
             state = 1;
             SS.SetActive(true);
-            SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
+            SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
 
         }
     }
@@ -577,12 +577,12 @@ public partial class MenuButtonScript : MonoBehaviour
             if (result.completed && result.rewarded)
             {
                 PlaySound(alllaudio[1]);
-                xRvC += 12;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                coins += 12;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 PlayerPrefs.SetInt("SrvSeVd", PlayerPrefs.GetInt("SrvSeVd", 0) + 1);
                 showDialog(" +12 سکه اضافه شد\nدر صورتی که به سکه بیشتری\nاحتیاج دارید وارد فروشگاه\nشوید", true);
-                About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
+                About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
                 // countVd moves 0 → 1 → 2 → 3. This callback does nothing to the count once it
                 // reaches 3, so something else must set it back to 0 when the lock ends.
                 if (countVd == 0)
@@ -715,18 +715,18 @@ public partial class MenuButtonScript : MonoBehaviour
             if (teleClicked && tlCC == 0)
             {
                 tlCC = 1;
-                PlayerPrefs.SetString("FGLtl", encoood(tlCC + ""));
-                xRvC += 17;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                PlayerPrefs.SetString("FGLtl", encode(tlCC + ""));
+                coins += 17;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             }
             else if (insClicked && insCC == 0)
             {
                 insCC = 1;
-                PlayerPrefs.SetString("PVGLin", encoood(insCC + ""));
-                xRvC += 17;
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                PlayerPrefs.SetString("PVGLin", encode(insCC + ""));
+                coins += 17;
+                PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             }
         }
         else
@@ -739,7 +739,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 About.transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = "_";
             teleClicked = false;
             insClicked = false;
-            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
+            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
             if (pkgchk == true)
             {
                 chkgftInsl();
@@ -759,14 +759,14 @@ public partial class MenuButtonScript : MonoBehaviour
                         string[] nmven = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
                         cnvs.transform.GetChild(4).gameObject.SetActive(true);
                         cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = (" +50 سکه جایزه نصب\nبازی " + nmven[gfDgShw]).faConvert();
-                        cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = ("" + (xRvC - 10)).faConvert();
+                        cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
                         cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
                         gfDgShw = 0;
                         // The balance is read for the dialog before the 50 coins are added, so the
                         // counter shown is the old value.
-                        xRvC += 50;
-                        PlayerPrefs.SetString("lxRvCl", encoood(xRvC + ""));
-                        PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                        coins += 50;
+                        PlayerPrefs.SetString("lxRvCl", encode(coins + ""));
+                        PlayerPrefs.SetInt("lxRvClFk", coins - 10);
 
                         PlaySound(alllaudio[0]);
                         PlaySound(alllaudio[2]);

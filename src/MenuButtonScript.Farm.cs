@@ -84,16 +84,16 @@ public partial class MenuButtonScript : MonoBehaviour
             string[] gft = { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
             cnvs.transform.GetChild(4).gameObject.SetActive(true);
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gft[gfDgShw]);
-            // The on-screen total is xRvC - 10, read before the reward is added, so the dialog
+            // The on-screen total is coins - 10, read before the reward is added, so the dialog
             // shows the balance from before this grant.
-            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
             // gfDgShw is cleared so the install reward is paid only once. Its old value also chose
             // the name from gft and must be in the range 1 to 6.
             gfDgShw = 0;
-            xRvC = xRvC + 50;
-            PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-            PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+            coins = coins + 50;
+            PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+            PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             PlaySound(alllaudio[0]);
             PlaySound(alllaudio[2]);
         }
@@ -119,7 +119,7 @@ public partial class MenuButtonScript : MonoBehaviour
             Khane.transform.GetChild(1).GetChild(7).GetChild(1).GetComponent<SpriteRenderer>().color = UnityEngine.Color.white;
             Khane.transform.GetChild(1).GetChild(7).GetChild(1).GetComponent<Animator>().enabled = false;
             cnvs.transform.GetChild(14).gameObject.SetActive(true);
-            cnvs.transform.GetChild(14).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(14).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
 
 
             if (lastfsl <= 3)
@@ -145,7 +145,7 @@ public partial class MenuButtonScript : MonoBehaviour
                     mh = (int)Random.Range(10, 25);
 
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("کمک اهالی روستا " + mh + "  : سکه ");
-                xRvC = xRvC + mh;
+                coins = coins + mh;
                 allIncom = allIncom + mh;
             }
             else
@@ -166,7 +166,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                xRvC = xRvC + lastfsl;
+                coins = coins + lastfsl;
                 allIncom = allIncom + lastfsl;
             }
             ////////////////////////////
@@ -175,8 +175,8 @@ public partial class MenuButtonScript : MonoBehaviour
             PlaySound(alllaudio[2]);
             // Coins are stored twice, once encoded as a string and once as a plain int offset by
             // -10. Every coin change in this class writes both keys in this order.
-            PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-            PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+            PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+            PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             // The harvest time is saved only after the payout. A repeat call in the same window
             // finds different below timeLft and does nothing.
             day = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond)); //ثبت روز برداشت
@@ -235,10 +235,10 @@ public partial class MenuButtonScript : MonoBehaviour
 
 
             EgTx.text = Fa.faConvert(mh + " سکه ");
-            xRvC = xRvC + mh;
+            coins = coins + mh;
             allIncom = allIncom + mh;
-            PlayerPrefs.SetString("lxRvCl",encoood(xRvC.ToString()));
-            PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+            PlayerPrefs.SetString("lxRvCl",encode(coins.ToString()));
+            PlayerPrefs.SetInt("lxRvClFk", coins - 10);
 
             cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = Fa.faConvert("مجموع  " + allIncom + " = ");
 
@@ -270,11 +270,11 @@ public partial class MenuButtonScript : MonoBehaviour
             state = 18;
             cnvs.transform.GetChild(4).gameObject.SetActive(true);
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید");
-            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
-            xRvC = xRvC + 60;
-            PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-            PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+            coins = coins + 60;
+            PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+            PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             PlayerPrefs.SetInt("SrvCCdv", PlayerPrefs.GetInt("SrvCCdv", 0) + 60);
             PlaySound(alllaudio[0]);
             PlaySound(alllaudio[2]);

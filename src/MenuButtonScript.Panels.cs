@@ -26,7 +26,7 @@ public partial class MenuButtonScript : MonoBehaviour
             state = 3;
             About.SetActive(true);
             // Stored counters carry an offset of 10, so a stored 25 is shown as 15.
-            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             if (tlCC == 1)
             {
                 About.transform.GetChild(3).gameObject.GetComponentInChildren<Text>().text = "_";
@@ -320,7 +320,7 @@ public partial class MenuButtonScript : MonoBehaviour
                     HlpMngr();
                 }
                 cnvs.transform.GetChild(1).gameObject.SetActive(true);
-                cnvs.transform.GetChild(1).transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+                cnvs.transform.GetChild(1).transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
                 BgMtr = cnvs.transform.GetChild(1).GetChild(0);
                 // Each slot's button is set twice: the selected slot is greyed and not animated,
                 // and every other slot is white and animated.
@@ -491,7 +491,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 1;
                 // The selection is saved in encoded form under "FGoMrSl".
-                PlayerPrefs.SetString("FGoMrSl", encoood(1.ToString()));
+                PlayerPrefs.SetString("FGoMrSl", encode(1.ToString()));
 
                 OvrOpn = false;
                 // OvrOpn is cleared first so that ClsMt takes the full close path rather than only
@@ -527,7 +527,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 2;
-                PlayerPrefs.SetString("FGoMrSl", encoood(2.ToString()));
+                PlayerPrefs.SetString("FGoMrSl", encode(2.ToString()));
 
                 OvrOpn = false;
                 ClsMt();
@@ -559,7 +559,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 3;
-                PlayerPrefs.SetString("FGoMrSl", encoood(3.ToString()));
+                PlayerPrefs.SetString("FGoMrSl", encode(3.ToString()));
 
                 OvrOpn = false;
                 ClsMt();
@@ -601,7 +601,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 4;
-                PlayerPrefs.SetString("FGoMrSl", encoood(4.ToString()));
+                PlayerPrefs.SetString("FGoMrSl", encode(4.ToString()));
 
                 OvrOpn = false;
                 ClsMt();
@@ -641,7 +641,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 5;
-                PlayerPrefs.SetString("FGoMrSl", encoood(5.ToString()));
+                PlayerPrefs.SetString("FGoMrSl", encode(5.ToString()));
 
                 OvrOpn = false;
                 ClsMt();

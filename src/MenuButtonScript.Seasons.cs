@@ -413,11 +413,11 @@ public partial class MenuButtonScript : MonoBehaviour
         PlaySound (alllaudio[0]);
 		if (chType != 0)
 		{
-			if (state == 15 && xRvC >= 35)
+			if (state == 15 && coins >= 35)
 			{
-				xRvC -= 25;
-				PlayerPrefs.SetString("lxRvCl" , encoood(xRvC.ToString()));
-				PlayerPrefs.SetInt("lxRvClFk" , xRvC - 10);
+				coins -= 25;
+				PlayerPrefs.SetString("lxRvCl" , encode(coins.ToString()));
+				PlayerPrefs.SetInt("lxRvClFk" , coins - 10);
 				if (openDr % 4 == 0)
 				{
 					cnvs.transform.GetChild(6).gameObject.SetActive(true);
@@ -459,12 +459,12 @@ public partial class MenuButtonScript : MonoBehaviour
 				{
 					sndPr = 0;
 				}
-				if (xRvC >= sndPr + 10)
+				if (coins >= sndPr + 10)
 				{
 
-					xRvC -= sndPr;
-					PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-					PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+					coins -= sndPr;
+					PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+					PlayerPrefs.SetInt("lxRvClFk", coins - 10);
 					if (openDr % 4 == 0)
 					{
 						cnvs.transform.GetChild(6).gameObject.SetActive(true);
@@ -507,7 +507,7 @@ public partial class MenuButtonScript : MonoBehaviour
         if (state == 0)
         {
             cnvs.transform.GetChild(3).gameObject.SetActive(true);
-            cnvs.transform.GetChild(3).transform.GetChild(5).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+            cnvs.transform.GetChild(3).transform.GetChild(5).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             state = 15;
             long now = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 

@@ -56,11 +56,11 @@ public partial class MenuButtonScript : MonoBehaviour {
             // The stored value is decoded and then has 10 subtracted before sending. If the key is
             // missing, the default "MTA=" is used. int.Parse throws if the decoded text is not an
             // integer.
-            form.AddField("MSr",   "" + (  int.Parse (  decoood( PlayerPrefs.GetString("uHnScll" , "MTA=")  )  ) - 10));
+            form.AddField("MSr",   "" + (  int.Parse (  decode( PlayerPrefs.GetString("uHnScll" , "MTA=")  )  ) - 10));
             // The server reads these fields by their position between "@" separators. Inserting,
             // removing or reordering a field shifts every field after it, and the trailing "00"
             // slots keep the count fixed.
-            form.AddField("DatMy", ( (lvlChanger(lastfsl) + lastlvl)  + "@" + differ  + "@" + ( xRvC - 10) +  "@" + zmn + "@" + jmn + "@" + fmn +  "@" + pvk +  "@" + dtr +  "@" + bnr + "@" + gmb + "@" + ltr + "@" + dvt +  "@" + ccdv +   "@"   + sdf +  "@"   + bp +  "@" + SVd + "@" + PlayerPrefs.GetInt("WjOjSVe") + "@" + NmBk + "@00@00@00"  ));
+            form.AddField("DatMy", ( (lvlChanger(lastfsl) + lastlvl)  + "@" + differ  + "@" + ( coins - 10) +  "@" + zmn + "@" + jmn + "@" + fmn +  "@" + pvk +  "@" + dtr +  "@" + bnr + "@" + gmb + "@" + ltr + "@" + dvt +  "@" + ccdv +   "@"   + sdf +  "@"   + bp +  "@" + SVd + "@" + PlayerPrefs.GetInt("WjOjSVe") + "@" + NmBk + "@00@00@00"  ));
 
             WWW www = new WWW(url, form);
             StartCoroutine(WaitForRecGft(www));
@@ -103,15 +103,15 @@ public partial class MenuButtonScript : MonoBehaviour {
 
                     // The panel shows the balance from before the reward, minus the same offset of
                     // 10 that every stored copy uses.
-                    cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + ( xRvC - 10 ));
+                    cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + ( coins - 10 ));
 
                     cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
 
                     // Grants 60 coins. The balance is saved encoded, and also as a plain int that
                     // has the offset of 10 removed.
-                    xRvC = xRvC + 60;
-                    PlayerPrefs.SetString("lxRvCl", encoood( xRvC.ToString()));
-                    PlayerPrefs.SetInt("lxRvClFk" ,  ( xRvC - 10));
+                    coins = coins + 60;
+                    PlayerPrefs.SetString("lxRvCl", encode( coins.ToString()));
+                    PlayerPrefs.SetInt("lxRvClFk" ,  ( coins - 10));
 
                     // The 60 is added to the "SrvCCdv" counter, which DvGftAndSndDt reports in a
                     // later send.
@@ -167,7 +167,7 @@ public partial class MenuButtonScript : MonoBehaviour {
                 Mxim = 2000;
             }
             form.AddField("myDv", hDmDv);
-            form.AddField("MSr", "" + (int.Parse(decoood(PlayerPrefs.GetString("uHnScll", "MTA="))) - 10));
+            form.AddField("MSr", "" + (int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA="))) - 10));
             form.AddField("mnScr", "" + (xMx) * 100);
             form.AddField("mxScr", "" + Mxim);
 

@@ -534,11 +534,11 @@ public partial class MenuButtonScript : MonoBehaviour
                     if (pagemyText[1].Substring(pagemyText[1].IndexOf(":") + 1) == "2")
                     {
                         // The reward is 60, saved both encoded and as a plain value minus 10.
-                        // Example: xRvC 100 becomes 160, "lxRvClFk" stores 150, and "lxRvCl"
-                        // stores encoood("160").
-                        xRvC += 60;
-                        PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-                        PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                        // Example: coins 100 becomes 160, "lxRvClFk" stores 150, and "lxRvCl"
+                        // stores encode("160").
+                        coins += 60;
+                        PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+                        PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                         PlaySound(alllaudio[0]);
                         PlaySound(alllaudio[2]);
                         state = 0;
@@ -576,11 +576,11 @@ public partial class MenuButtonScript : MonoBehaviour
 
 
 
-                xRvC += 60;
+                coins += 60;
 
 
-                PlayerPrefs.SetString("lxRvCl", encoood(xRvC.ToString()));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 PlaySound(alllaudio[0]);
                 PlaySound(alllaudio[2]);
                 state = 0;

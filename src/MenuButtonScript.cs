@@ -33,7 +33,7 @@ public partial class MenuButtonScript : MonoBehaviour
     private int ntShwKg = 1;
     private TimeSpan TiSp;
     int makeWat = 100;
-    int xRvC = 110, doorDely = 1000, timeLft = 18000000;
+    int coins = 110, doorDely = 1000, timeLft = 18000000;
     float timeRunMt = 14f;
     private string dyStr = Fa.faConvert("روز  ");
     private string hrsStr = Fa.faConvert("ساعت  ");
@@ -47,7 +47,7 @@ public partial class MenuButtonScript : MonoBehaviour
      mtHvTw, mtHvThr, mtHvFor, mtHvFiv, placeVd, slctedFslTmp;
     [SerializeField]
     Text textlvl;
-    private int state = 0, tempState, openMp, inMap, startMvCm, count = 0, openDr = 0, DvGfDone, appVr, xRvCFk, tlCC,
+    private int state = 0, tempState, openMp, inMap, startMvCm, count = 0, openDr = 0, DvGfDone, appVr, coinsFk, tlCC,
     insCC, shwEmtz, numLvs, gfDgShw = 0, allIncom, countVd = 0;
     private string timForm, itName, fslName, dcrNm, dcrExp, dvcIdenti, inputNm, UrBse = "http://games.example/GamePr";
     private float speedCm = 2f, speedDec = 0f, EndCm, curValue, curMxValue;
@@ -70,9 +70,9 @@ public partial class MenuButtonScript : MonoBehaviour
         // logged, and Update recomputes it every frame.
         different = (System.DateTime.Now.Ticks / 10000L) - day;
         Debug.Log("timeRemain" + different);
-        // Players with a lower xRvC get the 5-hour income period; at 300 or above it stretches to
+        // Players with fewer coins get the 5-hour income period; at 300 or above it stretches to
         // 15 hours.
-        if (xRvC < 300)
+        if (coins < 300)
         {
             timeLft = 18000000;
         }
@@ -331,13 +331,13 @@ public partial class MenuButtonScript : MonoBehaviour
         }
         enblGol();
         // On first run the install date is saved and install checks begin. Players with more than
-        // 200 xRvC are reset to 100 (with 90 kept in the unencoded copy).
+        // 200 coins are reset to 100 (with 90 kept in the unencoded copy).
         if (frstCk == 0)
         {
-            if (xRvC > 200)
+            if (coins > 200)
             {
-                xRvC = 100;
-                PlayerPrefs.SetString("lxRvCl", encoood("" + xRvC));
+                coins = 100;
+                PlayerPrefs.SetString("lxRvCl", encode("" + coins));
                 PlayerPrefs.SetInt("lxRvClFk", 90);
             }
             PlayerPrefs.SetString("PLYdy", (System.DateTime.Now.Ticks / 10000L).ToString());
@@ -362,13 +362,13 @@ public partial class MenuButtonScript : MonoBehaviour
                 cnvs.transform.GetChild(4).gameObject.SetActive(true);
                 cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text =
                     Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + hzayn[gfDgShw]);
-                cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (xRvC - 10));
+                cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
                 cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
-                // Adds the 50-coin grant and saves it both encoded and as xRvC - 10. The label
+                // Adds the 50-coin grant and saves it both encoded and as coins - 10. The label
                 // above shows the balance before this change.
-                xRvC += 50;
-                PlayerPrefs.SetString("lxRvCl", encoood("" + xRvC));
-                PlayerPrefs.SetInt("lxRvClFk", xRvC - 10);
+                coins += 50;
+                PlayerPrefs.SetString("lxRvCl", encode("" + coins));
+                PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 gfDgShw = 0;
                 PlaySound(alllaudio[0]);
                 PlaySound(alllaudio[2]);

@@ -257,14 +257,14 @@ public class CoinTests
         Assert.True(p.Saw(Dialog + Play.Fa("خرید موفقیت آمیز بود.\nبرای دریافت مترسک کمی صبر کنید")));
         Assert.Equal(Dialog + Play.Fa("مترسک جدید انتخاب شد"), Last(p, Dialog));
         Assert.True(p.Saw("show MatrGrp/4"));
-        Assert.Equal("5", MenuButtonScript.decoood(PlayerPrefs.GetString("FGoMrSl")));
-        Assert.Equal("1", MenuButtonScript.decoood(PlayerPrefs.GetString("TbHmFvvH")));
+        Assert.Equal("5", MenuButtonScript.decode(PlayerPrefs.GetString("FGoMrSl")));
+        Assert.Equal("1", MenuButtonScript.decode(PlayerPrefs.GetString("TbHmFvvH")));
         Assert.Equal(1, PlayerPrefs.GetInt("itemPkMt5"));
         // The scarecrow's 48 hours.
         Assert.InRange(long.Parse(PlayerPrefs.GetString("MtRmPO")) - Play.Now(), 172700000, 172800000);
         Buy(p, "prchPk_Mt4");
-        Assert.Equal("4", MenuButtonScript.decoood(PlayerPrefs.GetString("FGoMrSl")));
-        Assert.Equal("1", MenuButtonScript.decoood(PlayerPrefs.GetString("ZxJuFrrH")));
+        Assert.Equal("4", MenuButtonScript.decode(PlayerPrefs.GetString("FGoMrSl")));
+        Assert.Equal("1", MenuButtonScript.decode(PlayerPrefs.GetString("ZxJuFrrH")));
         Assert.Equal(1, PlayerPrefs.GetInt("itemPkMt4"));
         Assert.Equal(3300, Play.Coins());
         ConsumeFails(p);

@@ -34,12 +34,12 @@ public class FarmTests
 
     static void Set(string key, int value)
     {
-        PlayerPrefs.SetString(key, MenuButtonScript.encoood(value.ToString()));
+        PlayerPrefs.SetString(key, MenuButtonScript.encode(value.ToString()));
     }
 
     static string Get(string key)
     {
-        return MenuButtonScript.decoood(PlayerPrefs.GetString(key, "MA=="));
+        return MenuButtonScript.decode(PlayerPrefs.GetString(key, "MA=="));
     }
 
     [Fact]

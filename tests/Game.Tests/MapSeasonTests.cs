@@ -196,7 +196,7 @@ public class MapSeasonTests
     public void LeagueShowsScoreAndLeagueSwitchesBoardsAndAsksForARatingOnceAtSeasonOne()
     {
         Play p = Map(1);
-        PlayerPrefs.SetString("uHnScll", MenuButtonScript.encoood("260"));
+        PlayerPrefs.SetString("uHnScll", MenuButtonScript.encode("260"));
         p.Start("Mp");
         p.Do("click OpenLg");
         Assert.True(p.Saw("show Canvas/10"));
@@ -224,7 +224,7 @@ public class MapSeasonTests
     public void TheLeagueStopsAtTheSixthAndNoRatingPromptComesAtSeasonTwo()
     {
         Play p = Map(2);
-        PlayerPrefs.SetString("uHnScll", MenuButtonScript.encoood("760"));
+        PlayerPrefs.SetString("uHnScll", MenuButtonScript.encode("760"));
         p.Start("Mp");
         p.Do("click OpenLg");
         Assert.True(p.Saw("text Canvas/10/5/2/0: 750"));

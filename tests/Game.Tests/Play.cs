@@ -52,12 +52,12 @@ public class Play
 
     public static int Coins()
     {
-        return int.Parse(MenuButtonScript.decoood(PlayerPrefs.GetString("lxRvCl", "NzA=")));
+        return int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("lxRvCl", "NzA=")));
     }
 
     public static void SetCoins(int stored)
     {
-        PlayerPrefs.SetString("lxRvCl", MenuButtonScript.encoood(stored.ToString()));
+        PlayerPrefs.SetString("lxRvCl", MenuButtonScript.encode(stored.ToString()));
     }
 
     // The answer of a level, from the riddles the game ships.

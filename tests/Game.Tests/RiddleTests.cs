@@ -30,7 +30,7 @@ public class RiddleTests
         Spell(p, Play.Answer(MenuButtonScript.lvlChanger(0) + 2));
         Assert.Equal(3, PlayerPrefs.GetInt("yWhlv"));
         Assert.Equal(0, PlayerPrefs.GetInt("qWhfs"));
-        Assert.Equal("20", MenuButtonScript.decoood(PlayerPrefs.GetString("uHnScll")));
+        Assert.Equal("20", MenuButtonScript.decode(PlayerPrefs.GetString("uHnScll")));
         Assert.Equal(10, PlayerPrefs.GetInt("tGvScFk"));
         Assert.Equal(1, PlayerPrefs.GetInt("OpnMp"));
         Assert.True(p.Saw("scene Ads"));
@@ -63,7 +63,7 @@ public class RiddleTests
         Spell(p, Play.Answer(MenuButtonScript.lvlChanger(2) + 3));
         Assert.True(p.Saw("scene Ads"));
         Assert.Equal(3, PlayerPrefs.GetInt("yWhlv"));
-        Assert.Equal("20", MenuButtonScript.decoood(PlayerPrefs.GetString("uHnScll")));
+        Assert.Equal("20", MenuButtonScript.decode(PlayerPrefs.GetString("uHnScll")));
     }
 
     [Fact]
