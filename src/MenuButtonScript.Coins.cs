@@ -25,10 +25,10 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvOn = 1;
             PlayerPrefs.SetString("BnGdOnH", encode(1 + ""));
-            // Ticks / 10000 is milliseconds, and 172800000 ms is 48 hours, so the chosen helper
+            // 172800000 ms is 48 hours, so the chosen helper
             // stays active until now + 48 h. Each grant restarts this window and does not add to
             // it.
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -45,7 +45,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvOn = 1;
             PlayerPrefs.SetString("BnGdOnH", encode(1 + ""));
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -62,7 +62,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvTw = 1;
             PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -88,7 +88,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
                 mtHvTw = 1;
                 PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
@@ -117,7 +117,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvThr = 1;
             PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -138,7 +138,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
                 mtHvThr = 1;
                 PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
@@ -165,7 +165,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvFor = 1;
             PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -186,7 +186,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
                 mtHvFor = 1;
                 PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
@@ -214,7 +214,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
             mtHvFiv = 1;
             PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
-            PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
             ntShwKg = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
@@ -235,7 +235,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
                 mtHvFiv = 1;
                 PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
@@ -277,7 +277,7 @@ public partial class MenuButtonScript : MonoBehaviour
             PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
         }
 
-        PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000L).ToString());
+        PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
         ntShwKg = 1;
         PlayerPrefs.SetInt("KwKggSw", 1);
         // Counts how many times each store item has been granted, under its own product name as
@@ -466,16 +466,15 @@ public partial class MenuButtonScript : MonoBehaviour
         mtHvFiv = int.Parse(decode(PlayerPrefs.GetString("TbHmFvvH", "MA==")));
 
         ntShwKg = PlayerPrefs.GetInt("KwKggSw", 1);
-        string timetosetinapp = ((System.DateTime.Now.Ticks / 10000L)).ToString();
         if (PlayerPrefs.HasKey("BrThDy"))
         {
-            day = System.Convert.ToInt64(PlayerPrefs.GetString("BrThDy", (System.DateTime.Now.Ticks / 10000L).ToString()));
+            day = Convert.ToInt64(PlayerPrefs.GetString("BrThDy", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString()));
         }
         else
         {
             // On the first run the start time is set 16200000 ms (4.5 hours) in the past. Once
             // saved, it is read back on every later load and never moved.
-            day = ((System.DateTime.Now.Ticks / 10000L) - 16200000L);
+            day = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - 16200000L;
             PlayerPrefs.SetString("BrThDy", day.ToString());
         }
 
@@ -589,26 +588,26 @@ public partial class MenuButtonScript : MonoBehaviour
                 {
                     countVd += 1;
                     PlayerPrefs.SetInt("EFgnnCn", countVd);
-                    betTimStrt = (DateTime.Now.Ticks / 10000);
+                    betTimStrt = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                     PlayerPrefs.SetString("EPzmBtt", betTimStrt.ToString());
                 }
                 else if (countVd == 1 || countVd == 2)
                 {
-                    betTimStrt = Convert.ToInt64(PlayerPrefs.GetString("EPzmBtt", (System.DateTime.Now.Ticks / 10000L).ToString()));
+                    betTimStrt = Convert.ToInt64(PlayerPrefs.GetString("EPzmBtt", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString()));
                     // A gap of more than 3600000 ms (1 hour) since the last rewarded video resets
                     // the streak before counting this one. The cooldown below is therefore reached
                     // only by three rewarded videos, each within an hour of the one before.
-                    if ((DateTime.Now.Ticks / 10000) - betTimStrt > 3600000L) { countVd = 0; }
+                    if (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - betTimStrt > 3600000L) { countVd = 0; }
                     countVd += 1;
                     PlayerPrefs.SetInt("EFgnnCn", countVd);
-                    betTimStrt = (DateTime.Now.Ticks / 10000);
+                    betTimStrt = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
                     PlayerPrefs.SetString("EPzmBtt", betTimStrt.ToString());
                     if (countVd == 3)
                     {
                         // After the third video in a streak, the video button is locked until now
                         // + 10800000 ms (3 hours). The unlock time is saved so the lock survives a
                         // restart.
-                        unlockStrtTm = (DateTime.Now.Ticks / 10000) + 10800000L;
+                        unlockStrtTm = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 10800000L;
                         PlayerPrefs.SetString("EFzmUnL", unlockStrtTm.ToString());
                         About.transform.GetChild(1).GetComponent<Button>().interactable = false;
                         About.transform.GetChild(1).GetChild(1).gameObject.SetActive(true);

@@ -37,9 +37,9 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             AbtBtn.transform.GetChild(0).gameObject.SetActive(false);
             countVd = PlayerPrefs.GetInt("EFgnnCn");
-            // Ticks are 100 ns units, so dividing by 10000 gives milliseconds. The same unit is
-            // used for the timestamps stored under "EFzmUnL" and "MtRmPO".
-            long timeNow = (System.DateTime.Now.Ticks / 10000);
+            // The time is in milliseconds, the same unit as the timestamps stored under "EFzmUnL"
+            // and "MtRmPO".
+            long timeNow = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             unlockStrtTm = timeNow;
             // The first time the panel opens, "now" is stored as the unlock time, so differUnlk
             // starts at 0 and the cooldown counts as expired.
@@ -486,7 +486,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 timeRunMt = 14;
                 // The stored value is the current time in milliseconds plus a fixed offset, saved
                 // as a string under "MtRmPO".
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 1;
@@ -523,7 +523,7 @@ public partial class MenuButtonScript : MonoBehaviour
             if (mtHvTw == 1)
             {
                 timeRunMt = 14;
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 2;
@@ -555,7 +555,7 @@ public partial class MenuButtonScript : MonoBehaviour
             if (mtHvThr == 1)
             {
                 timeRunMt = 14;
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 3;
@@ -597,7 +597,7 @@ public partial class MenuButtonScript : MonoBehaviour
             if (mtHvFor == 1)
             {
                 timeRunMt = 14;
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 4;
@@ -637,7 +637,7 @@ public partial class MenuButtonScript : MonoBehaviour
             if (mtHvFiv == 1)
             {
                 timeRunMt = 14;
-                PlayerPrefs.SetString("MtRmPO", ((System.DateTime.Now.Ticks / 10000) + 172800000).ToString());
+                PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
                 ntShwKg = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 5;

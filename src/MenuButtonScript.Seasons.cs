@@ -509,7 +509,7 @@ public partial class MenuButtonScript : MonoBehaviour
             cnvs.transform.GetChild(3).gameObject.SetActive(true);
             cnvs.transform.GetChild(3).transform.GetChild(5).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             state = 15;
-            long now = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
+            long now = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 
             long start1 = now;
             if (PlayerPrefs.HasKey("QyZtmCh1"))

@@ -162,7 +162,7 @@ public partial class MenuButtonScript : MonoBehaviour
             // Deadline is in milliseconds (ticks / 10000) and is kept as a string because
             // PlayerPrefs has no long setter. Now + 21,600,000 ms puts the first reminder 6 hours
             // out.
-            PlayerPrefs.SetString("MtRmPO", ((DateTime.Now.Ticks / 10000) + 21600000).ToString());
+            PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 21600000).ToString());
 
             ntShwKg = 0;
             PlayerPrefs.SetInt("KwKggSw", 0);
@@ -173,7 +173,7 @@ public partial class MenuButtonScript : MonoBehaviour
         }
         else if (hlpNmMz >= 12 && lastfsl >= 2)
         {
-            long lastTime = DateTime.Now.Ticks / 10000;
+            long lastTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             // Used only when no deadline is saved yet. It is 10,000 ms ahead, so away stays
             // positive and the very first check never shows a reminder. The saved deadline is then
             // 6 hours out.
@@ -283,15 +283,14 @@ public partial class MenuButtonScript : MonoBehaviour
     /// </summary>
     IEnumerator LoadingSceneRealProgress(string sceneName)
     {
-        long strtLoad = DateTime.Now.Ticks / 10000;
-        long nowTm = DateTime.Now.Ticks / 10000;
+        long strtLoad = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
         sceneAO = SceneManager.LoadSceneAsync(sceneName);
         sceneAO.allowSceneActivation = false;
         while (!sceneAO.isDone)
         {
             if (sceneAO.progress >= LOAD_READY_PERCENTAGE)
             {
-                long differ = (DateTime.Now.Ticks / 10000) - strtLoad;
+                long differ = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - strtLoad;
                 if (differ > doorDely)
                     sceneAO.allowSceneActivation = true;
             }
@@ -397,7 +396,7 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 // This time-based fallback changes on every call, so devices that reach it get a
                 // different hash each time.
-                deviceIdlocalized = string.Empty + (DateTime.Now.Ticks / 10000);
+                deviceIdlocalized = string.Empty + (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond);
             }
             else
             {

@@ -68,7 +68,7 @@ public partial class MenuButtonScript : MonoBehaviour
         load0();
         // day is the stored reward start in milliseconds since year 1; different here is only
         // logged, and Update recomputes it every frame.
-        different = (System.DateTime.Now.Ticks / 10000L) - day;
+        different = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
         Debug.Log("timeRemain" + different);
         // Players with fewer coins get the 5-hour income period; at 300 or above it stretches to
         // 15 hours.
@@ -340,7 +340,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 PlayerPrefs.SetString("lxRvCl", encode("" + coins));
                 PlayerPrefs.SetInt("lxRvClFk", 90);
             }
-            PlayerPrefs.SetString("PLYdy", (System.DateTime.Now.Ticks / 10000L).ToString());
+            PlayerPrefs.SetString("PLYdy", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString());
             chkFrstInsl();
             runFrstDlg = true;
         }
@@ -533,7 +533,7 @@ public partial class MenuButtonScript : MonoBehaviour
             // differUnlk counts down as unlockStrtTm minus the current time in milliseconds
             // (DateTime ticks are 100 ns, so ticks / 10000 gives ms), which means unlockStrtTm
             // holds the moment the video unlock ends, not when it started.
-            differUnlk = unlockStrtTm - System.DateTime.Now.Ticks / 10000L;
+            differUnlk = unlockStrtTm - DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             // Each step takes the whole units off the top and keeps the remainder for the next
             // unit. For example, 3,725,000 ms gives 1 hour, then 2 minutes, then 5 seconds.
             elapsedDays = differUnlk / (1000L * 60 * 60 * 24);
@@ -571,7 +571,7 @@ public partial class MenuButtonScript : MonoBehaviour
         // reward is ready (cnOpnGft) and never runs before a start time has been saved (day == 0).
         if (inMap == 0 && state == 0 && !cnOpnGft && day != 0)
         {
-            different = (System.DateTime.Now.Ticks / 10000L) - day;
+            different = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
             // timeLft is the reward period in milliseconds: 18,000,000 ms is 5 hours, 54,000,000
             // ms is 15 hours. What remains is the period minus the time since day, so it goes
             // negative once the period has passed.

@@ -137,7 +137,6 @@ public class mngA : MonoBehaviour {
     IEnumerator LoadingSceneRealProgress(string sceneName)
     {
         long strtLoad = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
-        long nowTm = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 
         sceneAO = SceneManager.LoadSceneAsync(sceneName);
         sceneAO.allowSceneActivation = false;
