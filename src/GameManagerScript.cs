@@ -14,7 +14,7 @@ public class GameManagerScript : MonoBehaviour
     private List<GameObject> wrdBtn = new List<GameObject>();
     private List<GameObject> wrdTyp = new List<GameObject>();
     private string ansTyp = "", javab;
-    private int gameState = 0, hlpNum, slctFsl, lastfsl, lastlvl, chType, numLvs, coins, muScr;
+    private int gameState = 0, hlpNum, slctFsl, lastfsl, lastlvl, chType, numLvs, coins, score;
     private bool cnTch = true;
     private GameObject harfha, javabha, dialog, txError;
     private readonly string[] horof = { "ا", "ب", "پ", "ت", "ج", "چ", "د", "ر", "ز", "س", "ش", "ف", "ک", "گ", "ل", "م", "ن", "و", "ه", "ی" };
@@ -27,7 +27,7 @@ public class GameManagerScript : MonoBehaviour
         chType = PlayerPrefs.GetInt("HwLLch");
         hlpNum = PlayerPrefs.GetInt("GYOhpNm");
         coins = int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("lxRvCl", "NzA=")));
-        muScr = int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
+        score = int.Parse(MenuButtonScript.decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
         if (slctFsl == 0)
         {
             numLvs = 5;
@@ -73,7 +73,7 @@ public class GameManagerScript : MonoBehaviour
             {
                 GameObject mrhl = new GameObject(i.ToString());
                 mrhl.transform.SetParent(marahel.transform, false);
-                mrhl.transform.localPosition = new Vector2(mp.getxWord(i), mp.getyWord(i));
+                mrhl.transform.localPosition = new Vector2(mp.getX(i), mp.getY(i));
                 mrhl.AddComponent<SpriteRenderer>().color = (slctFsl < lastfsl || (slctFsl == lastfsl && i < lastlvl)) ? Color.green : Color.white;
             }
         }
@@ -170,7 +170,7 @@ public class GameManagerScript : MonoBehaviour
     /// In the scene's help state 10 at step 13 the player is shown how to remove a typed tile; the
     /// removal moves the step on.
     /// </summary>
-    public void hlpSlctWrddd(string name)
+    public void hlpSlctWrd(string name)
     {
         if (gameState == 10 && hlpNum == 13 && name == wrdTyp.Count.ToString())
         {
@@ -186,9 +186,9 @@ public class GameManagerScript : MonoBehaviour
         {
             gameState = 1;
             // The score carries the same offset of 10 as in MenuButtonScript.load0.
-            muScr += 10;
-            PlayerPrefs.SetString("uHnScll", MenuButtonScript.encode(muScr + ""));
-            PlayerPrefs.SetInt("tGvScFk", muScr - 10);
+            score += 10;
+            PlayerPrefs.SetString("uHnScll", MenuButtonScript.encode(score + ""));
+            PlayerPrefs.SetInt("tGvScFk", score - 10);
             // Only a season level of the current season moves the progress on, as
             // MenuButtonScript.levelup() does at the season's end.
             if (chType == 0 && slctFsl == lastfsl)

@@ -13,7 +13,7 @@ public class InputWord : MonoBehaviour
     int wrdtouch;
     private Color32 wrdColor = new Color32(255, 252, 144, 255);
     public int chlsTyp;
-    private int typeLenght;
+    private int typeLength;
     public int ansLenght = 1;
 
     private void Start()
@@ -33,7 +33,7 @@ public class InputWord : MonoBehaviour
             {
                 DropItem();
             }
-        };
+        }
     }
     Vector2 CurrentTouchPosition
     {
@@ -70,7 +70,7 @@ public class InputWord : MonoBehaviour
                                 gmmaneder.getWrdBtn()[i].GetComponentInChildren<SpriteRenderer>().color = Color.gray;
                                 gmmaneder.getWrdBtn()[i].tag = "Untagged";
                             }
-                            typeLenght++;
+                            typeLength++;
                             gmmaneder.UpdateTxt(wrdScript.getHarf());
                             draggedObject.transform.localScale = new Vector3(1.1f, 1.1f, 1);
                         }
@@ -80,7 +80,7 @@ public class InputWord : MonoBehaviour
                 {
                     draggingItem = true;
                     draggedObject = tch.transform.gameObject;
-                    if (draggedObject.name == (typeLenght - 1).ToString())
+                    if (draggedObject.name == (typeLength - 1).ToString())
                     {
                         if (gmmaneder.getGameState() != 10 || (gmmaneder.getGameState() == 10 && gmmaneder.getHlpNum() == 13))
                         {
@@ -95,18 +95,17 @@ public class InputWord : MonoBehaviour
                                     }
                                 }
                             }
-                            typeLenght--;
+                            typeLength--;
                             gmmaneder.ClearLstchr();
-                            gmmaneder.hlpSlctWrddd(draggedObject.name);
+                            gmmaneder.hlpSlctWrd(draggedObject.name);
                         }
                     }
-                    gmmaneder.hlpSlctWrddd(draggedObject.name);
+                    gmmaneder.hlpSlctWrd(draggedObject.name);
                 }
 
             }
         }
 
-        hit = null;
     }
 
     //Determine if there is a touch
@@ -137,10 +136,10 @@ public class InputWord : MonoBehaviour
                 }
             }
         }
-        if (typeLenght >= ansLenght)
+        if (typeLength >= ansLenght)
         {
             gmmaneder.checkValid();
-            typeLenght = 0;
+            typeLength = 0;
             for (int i = 0; i < gmmaneder.getWrdBtn().Count; i++)
             {
                 if (chlsTyp == 2)

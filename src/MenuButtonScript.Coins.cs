@@ -451,8 +451,8 @@ public partial class MenuButtonScript : MonoBehaviour
         insCC = int.Parse(decode(PlayerPrefs.GetString("PVGLin", "MA==")));
         shwEmtz = PlayerPrefs.GetInt("strdlg");
         openMp = PlayerPrefs.GetInt("OpnMp");
-        muScr = int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
-        FkmuScr = PlayerPrefs.GetInt("tGvScFk", muScr - 10);
+        score = int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA=")));
+        scoreFk = PlayerPrefs.GetInt("tGvScFk", score - 10);
         frstCk = PlayerPrefs.GetInt("XCkfrt");
         openDr = PlayerPrefs.GetInt("WwOpnD");
         hlpNmMz = PlayerPrefs.GetInt("HYOhpNmzz");
@@ -755,9 +755,9 @@ public partial class MenuButtonScript : MonoBehaviour
                         // This list is indexed by gfDgShw, which is one more than the package
                         // index. Entry 0 is never picked, and the list needs at least
                         // pkSlct.Length + 1 entries.
-                        string[] nmven = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
+                        string[] gameNames = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
                         cnvs.transform.GetChild(4).gameObject.SetActive(true);
-                        cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = (" +50 سکه جایزه نصب\nبازی " + nmven[gfDgShw]).faConvert();
+                        cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = (" +50 سکه جایزه نصب\nبازی " + gameNames[gfDgShw]).faConvert();
                         cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
                         cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
                         gfDgShw = 0;

@@ -45,7 +45,7 @@ public partial class MenuButtonScript : MonoBehaviour
             Giyahan.transform.GetChild(i).gameObject.GetComponent<Animator>().enabled = false;
         }
     }
-    void startPermision()         //برای شروع بازی انیمیشن ها 
+    void startPermission()         //برای شروع بازی انیمیشن ها 
     {
         // A pending invite dialog (state 18 while DvGfDone is not 2) keeps its state. Otherwise
         // play starts at 0.
@@ -81,15 +81,15 @@ public partial class MenuButtonScript : MonoBehaviour
                 tempState = state;
 
             state = 18;
-            string[] gft = { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
+            string[] gameNames = { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
             cnvs.transform.GetChild(4).gameObject.SetActive(true);
-            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gft[gfDgShw]);
+            cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gameNames[gfDgShw]);
             // The on-screen total is coins - 10, read before the reward is added, so the dialog
             // shows the balance from before this grant.
             cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
             // gfDgShw is cleared so the install reward is paid only once. Its old value also chose
-            // the name from gft and must be in the range 1 to 6.
+            // the name from gameNames and must be in the range 1 to 6.
             gfDgShw = 0;
             coins = coins + 50;
             PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
@@ -128,25 +128,25 @@ public partial class MenuButtonScript : MonoBehaviour
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(3).transform.GetChild(4).gameObject.SetActive(true);
                 // If PLYdy was never saved, the default is now. DaysGone is then 0 and the first
                 // payout is a fixed 20.
-                long senHlpOld = System.Convert.ToInt64(PlayerPrefs.GetString("PLYdy", ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond)).ToString()));
+                long firstPlay = System.Convert.ToInt64(PlayerPrefs.GetString("PLYdy", (System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond).ToString()));
                 // The value is whole days, because 86400000 ms is 24 hours. For example, 200000000
                 // ms gives 2.
-                long DaysGone = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - senHlpOld) / 86400000;
+                long DaysGone = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - firstPlay) / 86400000;
 
                 Debug.Log("DaysGone:" + DaysGone);
 
-                int mh = 0;
+                int help = 0;
 
                 if (DaysGone == 0)
-                    mh = 20;
+                    help = 20;
                 else if (DaysGone == 5)
-                    mh = (int)Random.Range(20, 30);
+                    help = Random.Range(20, 30);
                 else
-                    mh = (int)Random.Range(10, 25);
+                    help = Random.Range(10, 25);
 
-                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("کمک اهالی روستا " + mh + "  : سکه ");
-                coins = coins + mh;
-                allIncom = allIncom + mh;
+                cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("کمک اهالی روستا " + help + "  : سکه ");
+                coins = coins + help;
+                allIncom = allIncom + help;
             }
             else
             {
@@ -155,14 +155,14 @@ public partial class MenuButtonScript : MonoBehaviour
             }
 
             //////////////////////////////cluclatecro
-            int noClexchlCrw = 0; ;
+            int crowIcon = 0;
             // While the crow condition holds, the season income lastfsl is withheld. Child 1 of
             // each season icon is shown instead of child 0.
             if (ntShwKg == 0 && hlpNmMz >= 12)
             {
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(1).transform.GetChild(0).gameObject.SetActive(true);
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(5).GetComponent<Text>().text = Fa.faConvert("کلاغ ها محصولات رو خراب کردن! مترسک رو عوض کن");
-                noClexchlCrw = 1;
+                crowIcon = 1;
             }
             else
             {
@@ -188,7 +188,7 @@ public partial class MenuButtonScript : MonoBehaviour
             for (int i = 0; i < lastfsl; i++)
             {
                 parentSprite.transform.GetChild(i).gameObject.SetActive(true);
-                parentSprite.transform.GetChild(i).transform.GetChild(noClexchlCrw).gameObject.SetActive(true);
+                parentSprite.transform.GetChild(i).transform.GetChild(crowIcon).gameObject.SetActive(true);
             }
      
             cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(6).GetComponent<Text>().text = Fa.faConvert("مجموع  " + allIncom + " = ");
@@ -204,16 +204,16 @@ public partial class MenuButtonScript : MonoBehaviour
             PlaySound(alllaudio[26]);
             egGt = true;
 
-            int fsl = PlayerPrefs.GetInt("KKDDeg", 0);
+            int eggs = PlayerPrefs.GetInt("KKDDeg", 0);
             int allFromEg = PlayerPrefs.GetInt("EEDDccc", 0);
             int rand = 16;
 
-            if (fsl > 0)
+            if (eggs > 0)
             {
-                Debug.Log("alFrmEg" + allFromEg + "  egGetNm " + fsl + "       " + allFromEg / fsl);
+                Debug.Log("alFrmEg" + allFromEg + "  egGetNm " + eggs + "       " + allFromEg / eggs);
                 // When the average payout per egg so far is 23 or more, the random range narrows.
                 // This is integer division: 100/4 gives 25, which triggers it.
-                if (allFromEg / fsl >= 23)
+                if (allFromEg / eggs >= 23)
                 {
                     rand = 11;
 
@@ -222,21 +222,21 @@ public partial class MenuButtonScript : MonoBehaviour
             }
 
 
-            int mh = 0;
-            if (fsl == 0)
-                mh = 20;
-            else if (fsl == 5)
-                mh = 30;
+            int prize = 0;
+            if (eggs == 0)
+                prize = 20;
+            else if (eggs == 5)
+                prize = 30;
             else
-                mh = 8 + (int)Random.Range(0, rand - (lastfsl / 2)) * 2;
+                prize = 8 + Random.Range(0, rand - (lastfsl / 2)) * 2;
 
-            PlayerPrefs.SetInt("KKDDeg", fsl + 1);
-            PlayerPrefs.SetInt("EEDDccc", allFromEg + mh);
+            PlayerPrefs.SetInt("KKDDeg", eggs + 1);
+            PlayerPrefs.SetInt("EEDDccc", allFromEg + prize);
 
 
-            EgTx.text = Fa.faConvert(mh + " سکه ");
-            coins = coins + mh;
-            allIncom = allIncom + mh;
+            EgTx.text = Fa.faConvert(prize + " سکه ");
+            coins = coins + prize;
+            allIncom = allIncom + prize;
             PlayerPrefs.SetString("lxRvCl",encode(coins.ToString()));
             PlayerPrefs.SetInt("lxRvClFk", coins - 10);
 
@@ -380,9 +380,9 @@ public partial class MenuButtonScript : MonoBehaviour
             // These items and the farm gift sit in the house view at y 0. Others show the message
             // at the fields height of -12.8.
             if (thisfsl == 4 || thisfsl == 8 || thisfsl == 20 || thisfsl == 100)
-                txtDcrErr.GetComponent<Transform>().position = new Vector2(0, 0);
+                txtDcrErr.transform.position = new Vector2(0, 0);
             else
-                txtDcrErr.GetComponent<Transform>().position = new Vector2(0, -12.8f);
+                txtDcrErr.transform.position = new Vector2(0, -12.8f);
             txtDcrErr.GetComponent<Animator>().Rebind();
             txtDcrErr.GetComponent<Animator>().SetTrigger("RunScaleFade");
 
@@ -604,8 +604,7 @@ public partial class MenuButtonScript : MonoBehaviour
     public void mveUp()
     {
         cam.gameObject.GetComponent<Animator>().enabled = false;
-        Vector3 temp = new Vector3(0, -12.8f, -1);
-        cam.position = temp;
+        cam.position = new Vector3(0, -12.8f, -1);
         cam.gameObject.GetComponent<Animator>().enabled = true;
         cam.gameObject.GetComponent<Animator>().SetTrigger("Up");
       
@@ -613,8 +612,7 @@ public partial class MenuButtonScript : MonoBehaviour
     public void mveDown()
     {
         cam.gameObject.GetComponent<Animator>().enabled = false;
-        Vector3 temp = new Vector3(0, 0, -1);
-        cam.position = temp;
+        cam.position = new Vector3(0, 0, -1);
         cam.gameObject.GetComponent<Animator>().enabled = true;
         cam.gameObject.GetComponent<Animator>().SetTrigger("Down");
        
@@ -629,7 +627,7 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             Application.targetFrameRate = 60;
             Khane.SetActive(true);
-            Mrd.gameObject.GetComponent<Animator>().SetTrigger(prBil);
+            Mrd.GetComponent<Animator>().SetTrigger(prBil);
             startMvCm = 1;
             EndCm = 0;
             speedCm = 13F; speedDec = -0.13F;

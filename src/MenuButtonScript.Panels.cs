@@ -158,8 +158,8 @@ public partial class MenuButtonScript : MonoBehaviour
                 GameObject.Find("Sahne").transform.GetChild(4).gameObject.SetActive(false);
             }
             state = 5;
-            cnvs.transform.GetChild(10).transform.GetChild(0).transform.GetChild(4).GetComponentInChildren<Text>().text = Fa.faConvert("امتیاز شما" + (muScr - 10) + "  :  ");
-            cnvs.transform.GetChild(10).transform.GetChild(5).transform.GetChild(2).transform.GetChild(0).GetComponentInChildren<Text>().text = "" + (muScr - 10);
+            cnvs.transform.GetChild(10).transform.GetChild(0).transform.GetChild(4).GetComponentInChildren<Text>().text = Fa.faConvert("امتیاز شما" + (score - 10) + "  :  ");
+            cnvs.transform.GetChild(10).transform.GetChild(5).transform.GetChild(2).transform.GetChild(0).GetComponentInChildren<Text>().text = "" + (score - 10);
             // The league index is capped at 5 so it stays inside the highlighted children of
             // lgContain.
             int pc = ligTemp;
@@ -190,9 +190,9 @@ public partial class MenuButtonScript : MonoBehaviour
         if (checkName)
         {
             PlaySound(alllaudio[0]);
-            string newInpText = (cnvs.transform.GetChild(15)).transform.GetChild(1).gameObject.GetComponent<InputField>().text;
+            string newInpText = cnvs.transform.GetChild(15).GetChild(1).gameObject.GetComponent<InputField>().text;
             // An empty name is rejected with a message, and nothing is saved.
-            if ((newInpText.Length) == 0)
+            if (newInpText.Length == 0)
             {
                 txError.GetComponent<Text>().text = Fa.faConvert("ابتدا نام خود را وارد کنید");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
@@ -213,9 +213,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                // The name is read again from the field rather than taken from newInpText. Both
-                // are the same text at this point.
-                PlayerPrefs.SetString("SrvUrNm", cnvs.transform.GetChild(15).transform.GetChild(1).gameObject.GetComponent<InputField>().text);
+                PlayerPrefs.SetString("SrvUrNm", newInpText);
                 cnvs.transform.GetChild(15).gameObject.SetActive(false);
                 // If "HDmDv" is already stored, the user is requested; otherwise a first
                 // submission is made.
@@ -248,27 +246,26 @@ public partial class MenuButtonScript : MonoBehaviour
     /// </summary>
     public void MakeFaOnChange(Text FaText)
     {
-        (cnvs.transform.GetChild(15)).transform.GetChild(1).gameObject.GetComponent<InputField>().text = (cnvs.transform.GetChild(15)).transform.GetChild(1).gameObject.GetComponent<InputField>().text.Replace("  ", " ").Replace("-", string.Empty).Replace(",", " ").Replace("@", " ");
+        InputField nameField = cnvs.transform.GetChild(15).GetChild(1).GetComponent<InputField>();
+        nameField.text = nameField.text.Replace("  ", " ").Replace("-", string.Empty).Replace(",", " ").Replace("@", " ");
 
-        inputNm = (cnvs.transform.GetChild(15)).transform.GetChild(1).gameObject.GetComponent<InputField>().text;
-        inputNm = Fa.faConvert(inputNm);
-        FaText.text = inputNm;
+        FaText.text = Fa.faConvert(nameField.text);
     }
     public void slctTab(int tbNm)
     {
         if (tbNm == 0)
         {
-            (cnvs.transform.GetChild(10).GetChild(3).GetChild(1)).GetComponent<Image>().color = darkGray;
-            (cnvs.transform.GetChild(10).GetChild(3).GetChild(0)).GetComponent<Image>().color = Color.white;
-            (cnvs.transform.GetChild(10).GetChild(4)).gameObject.SetActive(true);
-            (cnvs.transform.GetChild(10).GetChild(5)).gameObject.SetActive(false);
+            cnvs.transform.GetChild(10).GetChild(3).GetChild(1).GetComponent<Image>().color = darkGray;
+            cnvs.transform.GetChild(10).GetChild(3).GetChild(0).GetComponent<Image>().color = Color.white;
+            cnvs.transform.GetChild(10).GetChild(4).gameObject.SetActive(true);
+            cnvs.transform.GetChild(10).GetChild(5).gameObject.SetActive(false);
         }
         else
         {
-            (cnvs.transform.GetChild(10).GetChild(3).GetChild(0)).GetComponent<Image>().color = darkGray;
-            (cnvs.transform.GetChild(10).GetChild(3).GetChild(1)).GetComponent<Image>().color = Color.white;
-            (cnvs.transform.GetChild(10).GetChild(5)).gameObject.SetActive(true);
-            (cnvs.transform.GetChild(10).GetChild(4)).gameObject.SetActive(false);
+            cnvs.transform.GetChild(10).GetChild(3).GetChild(0).GetComponent<Image>().color = darkGray;
+            cnvs.transform.GetChild(10).GetChild(3).GetChild(1).GetComponent<Image>().color = Color.white;
+            cnvs.transform.GetChild(10).GetChild(5).gameObject.SetActive(true);
+            cnvs.transform.GetChild(10).GetChild(4).gameObject.SetActive(false);
         }
     }
     public void ClsLg()

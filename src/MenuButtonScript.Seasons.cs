@@ -148,8 +148,8 @@ public partial class MenuButtonScript : MonoBehaviour
 				}
 
 				curValue = 0;
-				slidr.GetComponent<Slider>().maxValue = numLvs;
-				slidr.GetComponent<Slider>().value = curValue;
+				slidr.maxValue = numLvs;
+				slidr.value = curValue;
 				startFill = true;
 					
 

@@ -19,15 +19,15 @@ public partial class MenuButtonScript : MonoBehaviour {
     {
         if ( PlayerPrefs.HasKey("HDmDv")  )
         {
-            string url = UrBse + "/gvdv.php";
+            string url = urlBase + "/gvdv.php";
             string hDmDv = PlayerPrefs.GetString("HDmDv");
-            // If "PLYdy" was never stored, the default is the current time, so differ comes out as
+            // If "PLYdy" was never stored, the default is the current time, so days comes out as
             // 0 days.
-            long strtLoad = Convert.ToInt64(PlayerPrefs.GetString("PLYdy", ((DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString())));
+            long firstPlay = Convert.ToInt64(PlayerPrefs.GetString("PLYdy", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString()));
             long nowTm = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             // Whole days since the stored start time; 86400000 ms is one day. For example, a gap
             // of 172800000 ms gives 2, and integer division drops any partial day.
-            long differ = (nowTm - strtLoad) / 86400000;
+            long days = (nowTm - firstPlay) / 86400000;
             int zmn = PlayerPrefs.GetInt("SrvRhnm1", 0);
             int jmn = PlayerPrefs.GetInt("SrvRhnm2", 0);
             int fmn = 0;
@@ -38,16 +38,16 @@ public partial class MenuButtonScript : MonoBehaviour {
                 fmn = PlayerPrefs.GetInt("SrvRhnmFsl", 0);
             }
             int pvk = PlayerPrefs.GetInt("SrvKmVij", 0);
-            int dtr = PlayerPrefs.GetInt("SrvMTR", 0);
-            int ltr = PlayerPrefs.GetInt("Srvlig", 0);
-            int dvt = PlayerPrefs.GetInt("SrvDvt", 0);
-            int ccdv = PlayerPrefs.GetInt("SrvCCdv", 0);
-            int bnr = PlayerPrefs.GetInt("SrvBnr", 0);
-            int gmb = PlayerPrefs.GetInt("SrvGmBt", 0);
-            int sdf = PlayerPrefs.GetInt("SrvSdFr", 0);
-            int bp = PlayerPrefs.GetInt("itemPk1") + PlayerPrefs.GetInt("itemPk2") + PlayerPrefs.GetInt("itemPk3") + PlayerPrefs.GetInt("itemPk4");
+            int mtrBought = PlayerPrefs.GetInt("SrvMTR", 0);
+            int lgOpened = PlayerPrefs.GetInt("Srvlig", 0);
+            int shares = PlayerPrefs.GetInt("SrvDvt", 0);
+            int inviteCoins = PlayerPrefs.GetInt("SrvCCdv", 0);
+            int bannerClicks = PlayerPrefs.GetInt("SrvBnr", 0);
+            int gameClicks = PlayerPrefs.GetInt("SrvGmBt", 0);
+            int friendsAdded = PlayerPrefs.GetInt("SrvSdFr", 0);
+            int packsBought = PlayerPrefs.GetInt("itemPk1") + PlayerPrefs.GetInt("itemPk2") + PlayerPrefs.GetInt("itemPk3") + PlayerPrefs.GetInt("itemPk4");
             int NmBk = PlayerPrefs.GetInt("SrvNmBkh", 0);
-            int SVd = PlayerPrefs.GetInt("SrvSeVd", 0);
+            int videosSeen = PlayerPrefs.GetInt("SrvSeVd", 0);
 
             WWWForm form = new WWWForm();
             form.AddField("AppVr", PlayerPrefs.GetInt("WjOjSVe"));
@@ -60,7 +60,7 @@ public partial class MenuButtonScript : MonoBehaviour {
             // The server reads these fields by their position between "@" separators. Inserting,
             // removing or reordering a field shifts every field after it, and the trailing "00"
             // slots keep the count fixed.
-            form.AddField("DatMy", ( (lvlChanger(lastfsl) + lastlvl)  + "@" + differ  + "@" + ( coins - 10) +  "@" + zmn + "@" + jmn + "@" + fmn +  "@" + pvk +  "@" + dtr +  "@" + bnr + "@" + gmb + "@" + ltr + "@" + dvt +  "@" + ccdv +   "@"   + sdf +  "@"   + bp +  "@" + SVd + "@" + PlayerPrefs.GetInt("WjOjSVe") + "@" + NmBk + "@00@00@00"  ));
+            form.AddField("DatMy", ( (lvlChanger(lastfsl) + lastlvl)  + "@" + days  + "@" + ( coins - 10) +  "@" + zmn + "@" + jmn + "@" + fmn +  "@" + pvk +  "@" + mtrBought +  "@" + bannerClicks + "@" + gameClicks + "@" + lgOpened + "@" + shares +  "@" + inviteCoins +   "@"   + friendsAdded +  "@"   + packsBought +  "@" + videosSeen + "@" + PlayerPrefs.GetInt("WjOjSVe") + "@" + NmBk + "@00@00@00"  ));
 
             WWW www = new WWW(url, form);
             StartCoroutine(WaitForRecGft(www));
@@ -89,14 +89,10 @@ public partial class MenuButtonScript : MonoBehaviour {
             if ( allText[0].Substring(allText[0].IndexOf(":") + 1) == "2" )
             {
                 DvGfDone = 1;
-                // The inner check repeats the outer one, so tempState always takes the current
-                // state before state becomes 18, the reward panel state.
+                // tempState keeps the current state while state is 18, the reward panel state.
                 if( state != 18)
                 {
-                    if (state != 18)
-                    {
-                        tempState = state;
-                    }
+                    tempState = state;
                     state = 18;
                     cnvs.transform.GetChild(4).gameObject.SetActive(true);
                     cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert("60 سکه جایزه برای دعوت\nاز دوستتون دریافت کردید");
@@ -143,7 +139,7 @@ public partial class MenuButtonScript : MonoBehaviour {
         if (!noRefresh)
         {
 
-            string url = UrBse + "/slt.php";
+            string url = urlBase + "/slt.php";
             WWWForm form = new WWWForm();
             string hDmDv = PlayerPrefs.GetString("HDmDv");
             // The name is sent only until the server has accepted it. After "SrvNmSved" is set,
@@ -156,20 +152,20 @@ public partial class MenuButtonScript : MonoBehaviour {
             {
                 form.AddField("NmMr", "updated");
             }
-            // The score band comes from ligTemp capped at 5: min = xMx*100, max = (xMx+1)*100. The
+            // The score band comes from ligTemp capped at 5: min = league*100, max = (league+1)*100. The
             // top band widens its max, so ligTemp 2 gives 200..300, and 5 or more gives 500..2000.
-            int xMx = ligTemp;
+            int league = ligTemp;
             if (ligTemp > 5)
-                xMx = 5;
-            int Mxim = (xMx + 1) * 100;
-            if (Mxim == 600)
+                league = 5;
+            int maxScr = (league + 1) * 100;
+            if (maxScr == 600)
             {
-                Mxim = 2000;
+                maxScr = 2000;
             }
             form.AddField("myDv", hDmDv);
             form.AddField("MSr", "" + (int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA="))) - 10));
-            form.AddField("mnScr", "" + (xMx) * 100);
-            form.AddField("mxScr", "" + Mxim);
+            form.AddField("mnScr", "" + (league) * 100);
+            form.AddField("mxScr", "" + maxScr);
 
             Debug.Log("Fr: " + PlayerPrefs.GetString("FGuuFr"));
             int fr = 0;
@@ -269,25 +265,25 @@ public partial class MenuButtonScript : MonoBehaviour {
                 string[] AllData = GetData[0].Split(',');
                 for (int i = 0; i < AllData.Length - 1; i++)
                 {
-                    Debug.Log("Name:" + spliteUrData(AllData[i], "Name:") + "          Scor:" + spliteUrData(AllData[i], "Scr:"));
+                    Debug.Log("Name:" + userField(AllData[i], "Name:") + "          Scor:" + userField(AllData[i], "Scr:"));
                     scrContain.transform.GetChild(i).gameObject.SetActive(true);
                     scrContain.transform.GetChild(i).transform.GetChild(2).GetComponentInChildren<Text>().text = "" + (i + 1);
-                    scrContain.transform.GetChild(i).transform.GetChild(3).GetComponentInChildren<Text>().text = Fa.faConvert(spliteUrData(AllData[i], "Name:"));
+                    scrContain.transform.GetChild(i).transform.GetChild(3).GetComponentInChildren<Text>().text = Fa.faConvert(userField(AllData[i], "Name:"));
 
                     // A score that starts with "My" marks the player's own row. The two-character
                     // prefix is removed before the score is shown.
-                    if (spliteUrData(AllData[i], "Scr:").StartsWith("My"))
+                    if (userField(AllData[i], "Scr:").StartsWith("My"))
                     {
                         containMe = true;
                         scrContain.transform.GetChild(i).GetComponentInChildren<Image>().color = myGreen;
 
-                        scrContain.transform.GetChild(i).transform.GetChild(0).GetComponentInChildren<Text>().text = spliteUrData(AllData[i], "Scr:").Substring(2);
+                        scrContain.transform.GetChild(i).transform.GetChild(0).GetComponentInChildren<Text>().text = userField(AllData[i], "Scr:").Substring(2);
                         scrContain.transform.GetChild(i).transform.GetChild(2).GetComponentInChildren<Text>().text = Fa.faConvert("شما");
                     }
                     else
                     {
                         scrContain.transform.GetChild(i).GetComponentInChildren<Image>().color = myBlack;
-                        scrContain.transform.GetChild(i).transform.GetChild(0).GetComponentInChildren<Text>().text = spliteUrData(AllData[i], "Scr:");
+                        scrContain.transform.GetChild(i).transform.GetChild(0).GetComponentInChildren<Text>().text = userField(AllData[i], "Scr:");
                     }
                 }
                 // When the player is not on the global board, row 50 shows their own score
@@ -295,7 +291,7 @@ public partial class MenuButtonScript : MonoBehaviour {
                 if (!containMe)
                 {
                     scrContain.transform.GetChild(50).gameObject.SetActive(true);
-                    scrContain.transform.GetChild(50).transform.GetChild(0).GetComponentInChildren<Text>().text = "" + (muScr - 10);
+                    scrContain.transform.GetChild(50).transform.GetChild(0).GetComponentInChildren<Text>().text = "" + (score - 10);
                     if (PlayerPrefs.GetString("SrvUrNm") != "")
                     {
                         scrContain.transform.GetChild(50).transform.GetChild(3).GetComponentInChildren<Text>().text = Fa.faConvert(PlayerPrefs.GetString("SrvUrNm"));
@@ -317,24 +313,24 @@ public partial class MenuButtonScript : MonoBehaviour {
                     AllData = GetData[1].Split(',');
                     for (int i = 0; i < AllData.Length - 1; i++)
                     {
-                        Debug.Log("Name:" + spliteUrData(AllData[i], "Name:") + "          Scor:" + spliteUrData(AllData[i], "Scr:"));
+                        Debug.Log("Name:" + userField(AllData[i], "Name:") + "          Scor:" + userField(AllData[i], "Scr:"));
                         // Friend rows start at child 1, so child 0 of the friends container must
                         // be kept, since it holds the code input.
                         scrContainFr.transform.GetChild(i + 1).gameObject.SetActive(true);
                         scrContainFr.transform.GetChild(i + 1).transform.GetChild(2).GetComponentInChildren<Text>().text = "" + (i + 1);
-                        scrContainFr.transform.GetChild(i + 1).transform.GetChild(3).GetComponentInChildren<Text>().text = Fa.faConvert(spliteUrData(AllData[i], "Name:"));
-                        if (spliteUrData(AllData[i], "Scr:").StartsWith("My"))
+                        scrContainFr.transform.GetChild(i + 1).transform.GetChild(3).GetComponentInChildren<Text>().text = Fa.faConvert(userField(AllData[i], "Name:"));
+                        if (userField(AllData[i], "Scr:").StartsWith("My"))
                         {
                             containMe = true;
                             scrContainFr.transform.GetChild(i + 1).GetComponentInChildren<Image>().color = myGreen;
 
-                            scrContainFr.transform.GetChild(i + 1).transform.GetChild(0).GetComponentInChildren<Text>().text = spliteUrData(AllData[i], "Scr:").Substring(2);
+                            scrContainFr.transform.GetChild(i + 1).transform.GetChild(0).GetComponentInChildren<Text>().text = userField(AllData[i], "Scr:").Substring(2);
                             scrContainFr.transform.GetChild(i + 1).transform.GetChild(2).GetComponentInChildren<Text>().text = Fa.faConvert("شما");
                         }
                         else
                         {
                             scrContainFr.transform.GetChild(i + 1).GetComponentInChildren<Image>().color = myBlack;
-                            scrContainFr.transform.GetChild(i + 1).transform.GetChild(0).GetComponentInChildren<Text>().text = spliteUrData(AllData[i], "Scr:");
+                            scrContainFr.transform.GetChild(i + 1).transform.GetChild(0).GetComponentInChildren<Text>().text = userField(AllData[i], "Scr:");
                         }
                     }
 
@@ -352,7 +348,7 @@ public partial class MenuButtonScript : MonoBehaviour {
     /// Returns the text between the field label and the next "-" after it. Example:
     /// "Name:Ali-Scr:My120-" with "Scr:" gives "My120". This throws if no "-" follows the label.
     /// </summary>
-    string spliteUrData(string usrData, string field)
+    string userField(string usrData, string field)
     {
         string begin = usrData.Substring(usrData.IndexOf(field) + field.Length);
         begin = begin.Remove(begin.IndexOf("-"));

@@ -418,21 +418,20 @@ public partial class MenuButtonScript : MonoBehaviour
     }
     void submitIfNot(int reqUsr)
     {
-        string udv = string.Empty;
         WWWForm form1 = new WWWForm();
-        string url1 = UrBse + "/InsVsGvdv.php";
+        string url1 = urlBase + "/InsVsGvdv.php";
 
         form1.AddField("upRn", "0");
         form1.AddField("NmMr", string.Empty);
-        form1.AddField("CdUr", udv);
+        form1.AddField("CdUr", string.Empty);
 
 
         // AndroidJavaClass calls only work on a device, so the editor uses Unity's own identifier.
         if (Application.isEditor)
-            dvcIdenti = SystemInfo.deviceUniqueIdentifier;
+            deviceId = SystemInfo.deviceUniqueIdentifier;
         else
-            dvcIdenti = generateDeviceUniqueIdentifier(false);
-        form1.AddField("CdMy", dvcIdenti);
+            deviceId = generateDeviceUniqueIdentifier(false);
+        form1.AddField("CdMy", deviceId);
         WWW www1 = new WWW(url1, form1);
 
         StartCoroutine(WaitForInsr(www1, reqUsr));
@@ -446,9 +445,9 @@ public partial class MenuButtonScript : MonoBehaviour
         cnvs.transform.GetChild(13).transform.GetChild(3).GetComponent<Button>().interactable = false;
         cnvs.transform.GetChild(13).transform.GetChild(4).GetComponent<Button>().interactable = false;
 
-        string udv = cnvs.transform.GetChild(13).transform.GetChild(5).GetComponentInChildren<InputField>().text;
+        string inviteCode = cnvs.transform.GetChild(13).transform.GetChild(5).GetComponentInChildren<InputField>().text;
         // Codes shorter than 10 characters are rejected before any request is sent.
-        if (udv.Length == 0 || udv.Length < 10)
+        if (inviteCode.Length < 10)
         {
             txError.GetComponent<Text>().text = Fa.faConvert("لطفا کد دعوت دوستتون رو\nبنویسید!!");
             txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
@@ -459,32 +458,30 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             cnvs.transform.GetChild(13).transform.GetChild(6).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("در حال اتصال ...");
 
-            string CdUr = cnvs.transform.GetChild(13).transform.GetChild(5).GetComponentInChildren<InputField>().text;
-            string NmMr = string.Empty;
             WWWForm form = new WWWForm();
             string url;
             // The first attempt posts to InsVsGvdv.php with upRn 1. Once the server has returned a
             // device id, secondTry sends later attempts to InsDv.php with only CdUr and CdMy.
             if (!secondTry )
             {
-                url = UrBse + "/InsVsGvdv.php";
-                form.AddField("NmMr", NmMr);
+                url = urlBase + "/InsVsGvdv.php";
+                form.AddField("NmMr", string.Empty);
                 form.AddField("upRn", "1");
             }
             else
             {
-                url = UrBse + "/InsDv.php";
+                url = urlBase + "/InsDv.php";
             }
 
-            form.AddField("CdUr", CdUr);
+            form.AddField("CdUr", inviteCode);
 
 
             if (Application.isEditor)
-                dvcIdenti = SystemInfo.deviceUniqueIdentifier;
+                deviceId = SystemInfo.deviceUniqueIdentifier;
             else
-                dvcIdenti = generateDeviceUniqueIdentifier(false);
-            Debug.Log("usrdv: " + CdUr + "      " + dvcIdenti);
-            form.AddField("CdMy", dvcIdenti);
+                deviceId = generateDeviceUniqueIdentifier(false);
+            Debug.Log("usrdv: " + inviteCode + "      " + deviceId);
+            form.AddField("CdMy", deviceId);
 
             WWW www = new WWW(url, form);
             StartCoroutine(WaitForRec(www));
@@ -504,16 +501,16 @@ public partial class MenuButtonScript : MonoBehaviour
         if (ww.error == null)
         {
             Debug.Log("Ok! :" + ww.text);
-            string[] pagemyText = ww.text.Split('_');
+            string[] reply = ww.text.Split('_');
             if (!secondTry)
             {
                 // When the third field is "23000", a nonzero value in the first field is stored as
                 // the device id and the redeem button is kept disabled.
-                if (pagemyText[2] == "23000")
+                if (reply[2] == "23000")
                 {
-                    if (pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1) != "0")
+                    if (reply[0].Substring(reply[0].IndexOf(":") + 1) != "0")
                     {
-                        PlayerPrefs.SetString("HDmDv", pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1));
+                        PlayerPrefs.SetString("HDmDv", reply[0].Substring(reply[0].IndexOf(":") + 1));
                         txError.GetComponent<Text>().text = Fa.faConvert("شما پیش از این، از جایزه\nاستفاده کرده اید");
                         txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
                         cnvs.transform.GetChild(13).transform.GetChild(3).GetComponent<Button>().interactable = false;
@@ -526,11 +523,11 @@ public partial class MenuButtonScript : MonoBehaviour
                         cnvs.transform.GetChild(13).transform.GetChild(3).GetComponent<Button>().interactable = true;
                         cnvs.transform.GetChild(13).transform.GetChild(4).GetComponent<Button>().interactable = true;
                     }
-				} else if (pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1) != "0" && pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1) != "1")
+				} else if (reply[0].Substring(reply[0].IndexOf(":") + 1) != "0" && reply[0].Substring(reply[0].IndexOf(":") + 1) != "1")
                 {
                     secondTry = true;
-                    PlayerPrefs.SetString("HDmDv", pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1));
-                    if (pagemyText[1].Substring(pagemyText[1].IndexOf(":") + 1) == "2")
+                    PlayerPrefs.SetString("HDmDv", reply[0].Substring(reply[0].IndexOf(":") + 1));
+                    if (reply[1].Substring(reply[1].IndexOf(":") + 1) == "2")
                     {
                         // The reward is 60, saved both encoded and as a plain value minus 10.
                         // Example: coins 100 becomes 160, "lxRvClFk" stores 150, and "lxRvCl"
@@ -547,7 +544,7 @@ public partial class MenuButtonScript : MonoBehaviour
                         EffCon.SetActive(true);
                         HlpMngr();
                     }
-					else if (pagemyText[1].Substring(pagemyText[1].IndexOf(":") + 1) == "1")
+					else if (reply[1].Substring(reply[1].IndexOf(":") + 1) == "1")
                     {
                         txError.GetComponent<Text>().text = Fa.faConvert("کد دعوت وارد شده اشتباه\nاست");
                         txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
@@ -570,7 +567,7 @@ public partial class MenuButtonScript : MonoBehaviour
                     cnvs.transform.GetChild(13).transform.GetChild(4).GetComponent<Button>().interactable = true;
                 }
 			}
-			else if (pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1) == "2")
+			else if (reply[0].Substring(reply[0].IndexOf(":") + 1) == "2")
             {
 
 
@@ -589,7 +586,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 EffCon.SetActive(true);
                 HlpMngr();
             }
-            else if (pagemyText[0].Substring(pagemyText[0].IndexOf(":") + 1) == "1")
+            else if (reply[0].Substring(reply[0].IndexOf(":") + 1) == "1")
             {
                 txError.GetComponent<Text>().text = Fa.faConvert("کد دعوت وارد شده اشتباه\nاست");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");

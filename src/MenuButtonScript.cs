@@ -28,8 +28,8 @@ public partial class MenuButtonScript : MonoBehaviour
     private int prBil = Animator.StringToHash("PrBil");
     private int kashtRun = Animator.StringToHash("KashtRun");
     private int clsDor = Animator.StringToHash("CloseDoor");
-    private int mtrrr = Animator.StringToHash("MtrAct");
-    private int mtrrr2 = Animator.StringToHash("MtrAct2");
+    private int mtrAct = Animator.StringToHash("MtrAct");
+    private int mtrAct2 = Animator.StringToHash("MtrAct2");
     private int ntShwKg = 1;
     private TimeSpan TiSp;
     int makeWat = 100;
@@ -43,13 +43,13 @@ public partial class MenuButtonScript : MonoBehaviour
                                      "ir.bririvan.choopan", "ir.bririvan.majoon", "ir.bririvan.puzzleword2"};
     private readonly Color32 darkGray = new Color32(86, 86, 86, 255),
     myGreen = new Color32(85, 165, 8, 190), myBlack = new Color32(0, 0, 0, 104);
-    private int lastlvl, lastfsl, fslbefor, sound, muScr, FkmuScr, frstCk, ligTemp, checkAvl, checkDo, hlpNmMz, svVr, slcMt, mtHvOn,
+    private int lastlvl, lastfsl, fslbefor, sound, score, scoreFk, frstCk, ligTemp, checkAvl, checkDo, hlpNmMz, svVr, slcMt, mtHvOn,
      mtHvTw, mtHvThr, mtHvFor, mtHvFiv, placeVd, slctedFslTmp;
     [SerializeField]
     Text textlvl;
     private int state = 0, tempState, openMp, inMap, startMvCm, count = 0, openDr = 0, DvGfDone, appVr, coinsFk, tlCC,
     insCC, shwEmtz, numLvs, gfDgShw = 0, allIncom, countVd = 0;
-    private string timForm, itName, fslName, dcrNm, dcrExp, dvcIdenti, inputNm, UrBse = "http://games.example/GamePr";
+    private string timForm, itName, fslName, dcrNm, dcrExp, deviceId, urlBase = "http://games.example/GamePr";
     private float speedCm = 2f, speedDec = 0f, EndCm, curValue, curMxValue;
     private bool teleClicked = false, insClicked = false, startFill = false, remind = false,
         OvrOpn = false, pkgchk = false, opnInFsl, runFrstDlg = false, secondTry = false,
@@ -155,11 +155,11 @@ public partial class MenuButtonScript : MonoBehaviour
         Ch1 = cnvs.transform.GetChild(3).GetChild(0).gameObject;
         Ch2 = cnvs.transform.GetChild(3).GetChild(1).gameObject;
         LayGm = About.transform.GetChild(5).gameObject;
-        // muScr carries an offset of 10. The hundreds of the remainder pick the league icon
+        // score carries an offset of 10. The hundreds of the remainder pick the league icon
         // (ligTemp), and the rest (0 to 99) sets the progress bar width at 0.0129 per point, so
         // 100 points would be 1.29 wide.
-        ligTemp = (muScr - 10) / 100;
-        float turRtAmt = (muScr - 10 - ligTemp * 100) * 0.0129f;
+        ligTemp = (score - 10) / 100;
+        float turRtAmt = (score - 10 - ligTemp * 100) * 0.0129f;
         // Caps the bar width at its full length of 1.29 units.
         if (turRtAmt > 1.29)
         {
@@ -176,7 +176,7 @@ public partial class MenuButtonScript : MonoBehaviour
         else
         {
             ScoreCircle.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().size = new Vector2(turRtAmt, 0.26f);
-            ScoreCircle.transform.GetChild(1).gameObject.GetComponent<TextMesh>().text = "" + (muScr - 10);
+            ScoreCircle.transform.GetChild(1).gameObject.GetComponent<TextMesh>().text = "" + (score - 10);
             // League index 5 or above always uses lg[5], so lg needs at least six sprites.
             if (ligTemp < 5)
             {
@@ -215,8 +215,7 @@ public partial class MenuButtonScript : MonoBehaviour
         if (openMp == 1 || fslbefor < lastfsl)
         {
             inMap = 1;
-            Vector3 viewCam = new Vector3(0f, -12.8f, -1f);
-            cam.position = viewCam;
+            cam.position = new Vector3(0f, -12.8f, -1f);
             Khane.SetActive(false);
             Zamin.SetActive(true);
             PlayerPrefs.SetInt("OpnMp", 0);
@@ -243,7 +242,7 @@ public partial class MenuButtonScript : MonoBehaviour
             GameObject.Find("Sahne").GetComponent<Animator>().SetTrigger(sunShine);
             PlaySound(alllaudio[5]);
             Mrd.GetComponent<Animator>().SetTrigger(prSobh);
-            Invoke("startPermision", 4.4f);
+            Invoke("startPermission", 4.4f);
             AbtBtn.transform.GetChild(0).gameObject.SetActive(true);
         }
         // When a new season has just been reached, the newly unlocked plant and its trophy are
@@ -274,7 +273,7 @@ public partial class MenuButtonScript : MonoBehaviour
             trof.GetChild(2).GetChild(fslbefor).gameObject.SetActive(true);//gol
             trof.GetChild(3).GetChild(fslbefor).gameObject.SetActive(true);//gol
             fslOption(fslbefor);
-            GameObject.Find("TxtWinBazr").gameObject.GetComponent<TextMesh>().text = Fa.faConvert("شگفت آوره   ! تونستیم از\nفروش " +
+            GameObject.Find("TxtWinBazr").GetComponent<TextMesh>().text = Fa.faConvert("شگفت آوره   ! تونستیم از\nفروش " +
                                                                                             fslName + " ،بذر جدید\nو " + itName + " بخریم ");
             Transform frute = mask.transform.GetChild(0).GetChild(1).GetChild(0);
             frute.GetChild(0).localPosition = eyePlc;
@@ -358,10 +357,10 @@ public partial class MenuButtonScript : MonoBehaviour
                     tempState = state;
                 }
                 state = 18;
-                string[] hzayn = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
+                string[] gameNames = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
                 cnvs.transform.GetChild(4).gameObject.SetActive(true);
                 cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text =
-                    Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + hzayn[gfDgShw]);
+                    Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gameNames[gfDgShw]);
                 cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
                 cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
                 // Adds the 50-coin grant and saves it both encoded and as coins - 10. The label

@@ -53,11 +53,11 @@ public class MpScript  {
 	/// <summary>
 	/// numBtn must be below the button count used in the constructor, or the index is out of range.
 	/// </summary>
-	public float getxWord(int numBtn)
+	public float getX(int numBtn)
 		{
 		return x[numBtn];
 	}
-	public float getyWord(int numBtn)
+	public float getY(int numBtn)
 		{
 			return y[numBtn];
 		}

@@ -161,9 +161,8 @@ public class mngA : MonoBehaviour {
 
     void PlaySound(AudioClip soundClip)
     {
-        int a = PlayerPrefs.GetInt("sound");
         // A stored "sound" value of 0 means sound is on. Any other value mutes the effects.
-        if (a == 0)
+        if (PlayerPrefs.GetInt("sound") == 0)
        
             audSource.PlayOneShot(soundClip);
        

@@ -139,7 +139,7 @@ public class RiddleTests
         for (int i = 0; i < 5; i++)
         {
             Transform m = markers.GetChild(i);
-            Assert.Equal(new Vector3(mp.getxWord(i), mp.getyWord(i), 0), m.localPosition);
+            Assert.Equal(new Vector3(mp.getX(i), mp.getY(i), 0), m.localPosition);
             Assert.Equal(i < 2 ? Color.green : Color.white, m.gameObject.GetComponent<SpriteRenderer>().color);
         }
     }
