@@ -29,7 +29,7 @@ public partial class MenuButtonScript : MonoBehaviour
             // stays active until now + 48 h. Each grant restarts this window and does not add to
             // it.
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -46,7 +46,7 @@ public partial class MenuButtonScript : MonoBehaviour
             mtHvOn = 1;
             PlayerPrefs.SetString("BnGdOnH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -63,7 +63,7 @@ public partial class MenuButtonScript : MonoBehaviour
             mtHvTw = 1;
             PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -89,7 +89,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 mtHvTw = 1;
                 PlayerPrefs.SetString("DmYsTwH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
                 OvrOpn = false;
@@ -118,7 +118,7 @@ public partial class MenuButtonScript : MonoBehaviour
             mtHvThr = 1;
             PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -139,7 +139,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 mtHvThr = 1;
                 PlayerPrefs.SetString("SnQrThrH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
                 OvrOpn = false;
@@ -166,7 +166,7 @@ public partial class MenuButtonScript : MonoBehaviour
             mtHvFor = 1;
             PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -187,7 +187,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 mtHvFor = 1;
                 PlayerPrefs.SetString("ZxJuFrrH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
                 OvrOpn = false;
@@ -215,7 +215,7 @@ public partial class MenuButtonScript : MonoBehaviour
             mtHvFiv = 1;
             PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-            ntShwKg = 1;
+            noCrows = 1;
             PlayerPrefs.SetInt("KwKggSw", 1);
             ClsMt();
             Mtr.transform.GetChild(6).gameObject.SetActive(true);
@@ -236,7 +236,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 mtHvFiv = 1;
                 PlayerPrefs.SetString("TbHmFvvH", encode(1 + ""));
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 PlayerPrefs.SetInt("SrvMTR", PlayerPrefs.GetInt("SrvMTR", 0) + 1);
                 OvrOpn = false;
@@ -278,7 +278,7 @@ public partial class MenuButtonScript : MonoBehaviour
         }
 
         PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000L).ToString());
-        ntShwKg = 1;
+        noCrows = 1;
         PlayerPrefs.SetInt("KwKggSw", 1);
         // Counts how many times each store item has been granted, under its own product name as
         // the key.
@@ -465,7 +465,7 @@ public partial class MenuButtonScript : MonoBehaviour
         mtHvFor = int.Parse(decode(PlayerPrefs.GetString("ZxJuFrrH", "MA==")));
         mtHvFiv = int.Parse(decode(PlayerPrefs.GetString("TbHmFvvH", "MA==")));
 
-        ntShwKg = PlayerPrefs.GetInt("KwKggSw", 1);
+        noCrows = PlayerPrefs.GetInt("KwKggSw", 1);
         if (PlayerPrefs.HasKey("BrThDy"))
         {
             day = Convert.ToInt64(PlayerPrefs.GetString("BrThDy", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond).ToString()));

@@ -107,9 +107,9 @@ public partial class MenuButtonScript : MonoBehaviour
         allIncom = 0;
         // The clock is in milliseconds from DateTime ticks. The gift is ready once the time since
         // `day` reaches timeLft, in the same unit.
-        different = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - day);
+        timeDiff = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - day);
 
-        if (different >= timeLft)
+        if (timeDiff >= timeLft)
         {
 
             if (state != 18)
@@ -158,7 +158,7 @@ public partial class MenuButtonScript : MonoBehaviour
             int crowIcon = 0;
             // While the crow condition holds, the season income lastfsl is withheld. Child 1 of
             // each season icon is shown instead of child 0.
-            if (ntShwKg == 0 && hlpNmMz >= 12)
+            if (noCrows == 0 && hlpNmMz >= 12)
             {
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(1).transform.GetChild(0).gameObject.SetActive(true);
                 cnvs.transform.GetChild(14).transform.GetChild(1).transform.GetChild(5).GetComponent<Text>().text = Fa.faConvert("کلاغ ها محصولات رو خراب کردن! مترسک رو عوض کن");
@@ -178,7 +178,7 @@ public partial class MenuButtonScript : MonoBehaviour
             PlayerPrefs.SetString("lxRvCl", encode(coins.ToString()));
             PlayerPrefs.SetInt("lxRvClFk", coins - 10);
             // The harvest time is saved only after the payout. A repeat call in the same window
-            // finds different below timeLft and does nothing.
+            // finds timeDiff below timeLft and does nothing.
             day = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond)); //ثبت روز برداشت
 
             PlayerPrefs.SetString("BrThDy", day.ToString());
@@ -686,7 +686,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 inMap = 1;
                 PlaySound(alllaudio[3]);
                 HlpMngr();
-                if(ntShwKg==0)
+                if(noCrows==0)
                 PlaySound(alllaudio[13]);
             }
             else

@@ -417,7 +417,7 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             state = 0;
             cnvs.transform.GetChild(1).gameObject.SetActive(false);
-            if (ntShwKg == 0)
+            if (noCrows == 0)
             {
                 klgh.SetActive(true);
             }
@@ -454,10 +454,10 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             timeRunMt = 14;
             // Child 5 of Mtr is only shown after the tutorial reaches step 12, with lastfsl of at
-            // least 2, and while ntShwKg is 0.
+            // least 2, and while noCrows is 0.
             if ((lastfsl >= 2) &&
                 (hlpNmMz >= 12) &&
-                (ntShwKg == 0))
+                (noCrows == 0))
             {
                 Mtr.transform.GetChild(5).gameObject.SetActive(true);
             }
@@ -484,7 +484,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 // The stored value is the current time in milliseconds plus a fixed offset, saved
                 // as a string under "MtRmPO".
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 1;
                 // The selection is saved in encoded form under "FGoMrSl".
@@ -521,7 +521,7 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 timeRunMt = 14;
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 2;
                 PlayerPrefs.SetString("FGoMrSl", encode(2.ToString()));
@@ -553,7 +553,7 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 timeRunMt = 14;
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 3;
                 PlayerPrefs.SetString("FGoMrSl", encode(3.ToString()));
@@ -595,7 +595,7 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 timeRunMt = 14;
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 4;
                 PlayerPrefs.SetString("FGoMrSl", encode(4.ToString()));
@@ -635,7 +635,7 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 timeRunMt = 14;
                 PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 172800000).ToString());
-                ntShwKg = 1;
+                noCrows = 1;
                 PlayerPrefs.SetInt("KwKggSw", 1);
                 slcMt = 5;
                 PlayerPrefs.SetString("FGoMrSl", encode(5.ToString()));

@@ -520,15 +520,15 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 PlayerPrefs.SetString("QyZtmCh1", now.ToString());
             }
-            different = now - start1;
-            different = different - (different / 108000000) * 108000000;
+            timeDiff = now - start1;
+            timeDiff = timeDiff - (timeDiff / 108000000) * 108000000;
             checkAvl = 1;
-            if (different > 86400000)
+            if (timeDiff > 86400000)
             {
-                different -= 86400000;
+                timeDiff -= 86400000;
                 checkAvl = 2;
                 Debug.Log("1****************baze  " + checkAvl);
-                start1 = now - different;
+                start1 = now - timeDiff;
                 end1 = start1 + 21600000;
                 
                 Ch1.transform.GetChild(1).gameObject.SetActive(true);
@@ -536,12 +536,12 @@ public partial class MenuButtonScript : MonoBehaviour
                 Ch1.transform.GetChild(3).gameObject.GetComponent<Text>().text = Fa.faConvert("پایان تا");
             
             }
-            if (checkAvl == 2 && different > 21600000)
+            if (checkAvl == 2 && timeDiff > 21600000)
             {
-                different -= 21600000;
+                timeDiff -= 21600000;
                 checkAvl = 1;
                 Debug.Log("2****************baze  " + checkAvl);
-                start1 = now - different;
+                start1 = now - timeDiff;
                 end1 = start1 + 86400000;
                 
                 Ch1.transform.GetChild(1).gameObject.SetActive(false);
@@ -552,21 +552,21 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 checkAvl = 1;
                 Debug.Log("3****************baze  " + checkAvl);
-                start1 = now - different;
+                start1 = now - timeDiff;
                 end1 = start1 + 86400000;
                 
                 Ch1.transform.GetChild(1).gameObject.SetActive(false);
                 
                 Ch1.transform.GetChild(3).gameObject.GetComponent<Text>().text = Fa.faConvert("شروع تا");
             }
-            different = end1 - now;
-            elapsedDays = different / 86400000;
-            different = different % 86400000;
-            elapsedHours = different / 3600000;
-            different = different % 3600000;
-            elapsedMinutes = different / 60000;
-            different = different % 60000;
-            elapsedSeconds = different / 1000;
+            timeDiff = end1 - now;
+            elapsedDays = timeDiff / 86400000;
+            timeDiff = timeDiff % 86400000;
+            elapsedHours = timeDiff / 3600000;
+            timeDiff = timeDiff % 3600000;
+            elapsedMinutes = timeDiff / 60000;
+            timeDiff = timeDiff % 60000;
+            elapsedSeconds = timeDiff / 1000;
             Debug.Log("Ch1 :              d" + elapsedDays + "  h" + elapsedHours + "  m" + elapsedMinutes + "  s" + elapsedSeconds);
 
 
@@ -580,16 +580,16 @@ public partial class MenuButtonScript : MonoBehaviour
             {
                 PlayerPrefs.SetString("QyZtmCh2", now.ToString());
             }
-            different = now - start2;
-                different = different - (different / 10800000) * 10800000;
+            timeDiff = now - start2;
+                timeDiff = timeDiff - (timeDiff / 10800000) * 10800000;
                 checkDo = 1;
-                if (different > 7200000)
+                if (timeDiff > 7200000)
                 {
-                    different -= 7200000;
+                    timeDiff -= 7200000;
                     checkDo = 2;
 
                     Debug.Log("1****************baze  " + checkDo);
-                    start2 = now - different;
+                    start2 = now - timeDiff;
                     end2 = start2 + 3600000;
                     
                     Ch2.transform.GetChild(1).gameObject.SetActive(true);
@@ -598,12 +598,12 @@ public partial class MenuButtonScript : MonoBehaviour
                 
 
                 }
-                if (checkDo == 2 && different > 3600000)
+                if (checkDo == 2 && timeDiff > 3600000)
                 {
-                    different -= 3600000;
+                    timeDiff -= 3600000;
                     checkDo = 1;
                     Debug.Log("2****************baze  " + checkDo);
-                    start2 = now - different;
+                    start2 = now - timeDiff;
                     end2 = start2 + 7200000;
                     
                     Ch2.transform.GetChild(1).gameObject.SetActive(false);
@@ -614,21 +614,21 @@ public partial class MenuButtonScript : MonoBehaviour
                 {
                     checkDo = 1;
                     Debug.Log("3****************baze  " + checkDo);
-                    start2 = now - different;
+                    start2 = now - timeDiff;
                     end2 = start2 + 7200000;
                     
                     Ch2.transform.GetChild(1).gameObject.SetActive(false);
                     
                     Ch2.transform.GetChild(3).gameObject.GetComponent<Text>().text = Fa.faConvert("شروع تا");
                 }
-            different = end2 - now;
-            elapsedDays = different / 86400000;
-            different = different % 86400000;
-            elapsedHours = different / 3600000;
-            different = different % 3600000;
-            elapsedMinutes = different / 60000;
-            different = different % 60000;
-            elapsedSeconds = different / 1000;
+            timeDiff = end2 - now;
+            elapsedDays = timeDiff / 86400000;
+            timeDiff = timeDiff % 86400000;
+            elapsedHours = timeDiff / 3600000;
+            timeDiff = timeDiff % 3600000;
+            elapsedMinutes = timeDiff / 60000;
+            timeDiff = timeDiff % 60000;
+            elapsedSeconds = timeDiff / 1000;
             Debug.Log("Ch2 :              d" + elapsedDays + "  h" + elapsedHours + "  m" + elapsedMinutes + "  s" + elapsedSeconds);
         }
     }

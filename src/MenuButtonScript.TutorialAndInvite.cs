@@ -164,7 +164,7 @@ public partial class MenuButtonScript : MonoBehaviour
             // out.
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 21600000).ToString());
 
-            ntShwKg = 0;
+            noCrows = 0;
             PlayerPrefs.SetInt("KwKggSw", 0);
             klgh.SetActive(true);
             klgh.transform.localPosition = new Vector2(-1.5f, 4.5f);
@@ -199,7 +199,7 @@ public partial class MenuButtonScript : MonoBehaviour
                     // = 24 hours later.
                     PlayerPrefs.SetString("MtRmPO", (lastTime + 86400000).ToString());
 
-                    ntShwKg = 0;
+                    noCrows = 0;
                     PlayerPrefs.SetInt("KwKggSw", 0);
                 }
                 else
@@ -210,7 +210,7 @@ public partial class MenuButtonScript : MonoBehaviour
                     // = 48 hours.
                     PlayerPrefs.SetString("MtRmPO", (lastTime + 172800000).ToString());
 
-                    ntShwKg = 0;
+                    noCrows = 0;
                     PlayerPrefs.SetInt("KwKggSw", 0);
                 }
             }

@@ -19,7 +19,7 @@ public partial class MenuButtonScript : MonoBehaviour
     private AudioSource audSrcShne;
 
     public List<AudioClip> alllaudio = new List<AudioClip>();
-    private long end1, end2, different, elapsedDays, elapsedHours, elapsedMinutes, elapsedSeconds, day, differUnlk,
+    private long end1, end2, timeDiff, elapsedDays, elapsedHours, elapsedMinutes, elapsedSeconds, day, differUnlk,
                  betTimStrt, unlockStrtTm;
     private readonly int maxFsl = 20;
     private DateTime strtim, endtim1, endtim2, nw;
@@ -30,7 +30,7 @@ public partial class MenuButtonScript : MonoBehaviour
     private int clsDor = Animator.StringToHash("CloseDoor");
     private int mtrAct = Animator.StringToHash("MtrAct");
     private int mtrAct2 = Animator.StringToHash("MtrAct2");
-    private int ntShwKg = 1;
+    private int noCrows = 1;
     private TimeSpan TiSp;
     int makeWat = 100;
     int coins = 110, doorDely = 1000, timeLft = 18000000;
@@ -66,10 +66,10 @@ public partial class MenuButtonScript : MonoBehaviour
     {
         audSource = GetComponent<AudioSource>();
         load0();
-        // day is the stored reward start in milliseconds since year 1; different here is only
+        // day is the stored reward start in milliseconds since year 1; timeDiff here is only
         // logged, and Update recomputes it every frame.
-        different = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
-        Debug.Log("timeRemain" + different);
+        timeDiff = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
+        Debug.Log("timeRemain" + timeDiff);
         // Players with fewer coins get the 5-hour income period; at 300 or above it stretches to
         // 15 hours.
         if (coins < 300)
@@ -139,11 +139,11 @@ public partial class MenuButtonScript : MonoBehaviour
         {
             Mtr.transform.GetChild(4).gameObject.SetActive(true);
         }
-        if (lastfsl >= 2 && hlpNmMz >= 12 && ntShwKg == 0)
+        if (lastfsl >= 2 && hlpNmMz >= 12 && noCrows == 0)
         {
             Mtr.transform.GetChild(5).gameObject.SetActive(true);
         }
-        if ((hlpNmMz >= 12 && ntShwKg == 0) || lastfsl == 1)
+        if ((hlpNmMz >= 12 && noCrows == 0) || lastfsl == 1)
         {
             klgh.SetActive(true);
             klgh.transform.localPosition = new Vector2(-1.57f, 4.5f);
@@ -220,7 +220,7 @@ public partial class MenuButtonScript : MonoBehaviour
             Zamin.SetActive(true);
             PlayerPrefs.SetInt("OpnMp", 0);
             StartCoroutine(enblDst(fslbefor + 1));
-            if (ntShwKg == 0)
+            if (noCrows == 0)
             {
                 PlaySound(alllaudio[13]);
             }
@@ -570,21 +570,21 @@ public partial class MenuButtonScript : MonoBehaviour
         // reward is ready (cnOpnGft) and never runs before a start time has been saved (day == 0).
         if (inMap == 0 && state == 0 && !cnOpnGft && day != 0)
         {
-            different = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
+            timeDiff = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - day;
             // timeLft is the reward period in milliseconds: 18,000,000 ms is 5 hours, 54,000,000
             // ms is 15 hours. What remains is the period minus the time since day, so it goes
             // negative once the period has passed.
-            different = timeLft - different;
+            timeDiff = timeLft - timeDiff;
             // Integer division and remainder truncate toward zero, so a negative remainder leaves
             // every unit at zero or below. That falls through to the "ready" branch below, with no
             // separate expiry check needed.
-            elapsedDays = different / (1000L * 60 * 60 * 24);
-            different = different % (1000L * 60 * 60 * 24);
-            elapsedHours = different / (1000L * 60 * 60);
-            different = different % (1000L * 60 * 60);
-            elapsedMinutes = different / (1000L * 60);
-            different = different % (1000L * 60);
-            elapsedSeconds = different / 1000L;
+            elapsedDays = timeDiff / (1000L * 60 * 60 * 24);
+            timeDiff = timeDiff % (1000L * 60 * 60 * 24);
+            elapsedHours = timeDiff / (1000L * 60 * 60);
+            timeDiff = timeDiff % (1000L * 60 * 60);
+            elapsedMinutes = timeDiff / (1000L * 60);
+            timeDiff = timeDiff % (1000L * 60);
+            elapsedSeconds = timeDiff / 1000L;
             if (elapsedDays > 0)
             {
                 timForm = hrsStr + elapsedHours + dyStr + elapsedDays;
