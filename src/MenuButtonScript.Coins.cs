@@ -99,7 +99,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                txError.GetComponent<Text>().text = "سکه کافی ندارید!".faConvert();
+                txError.GetComponent<Text>().text = Fa.faConvert("سکه کافی ندارید!");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
                 // enterShop opens the shop only when state is 17, so this redirect works only from
                 // the helper screen.
@@ -149,7 +149,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                txError.GetComponent<Text>().text = "سکه کافی ندارید!".faConvert();
+                txError.GetComponent<Text>().text = Fa.faConvert("سکه کافی ندارید!");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
                 enterShop(17);
             }
@@ -198,7 +198,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                txError.GetComponent<Text>().text = "سکه کافی ندارید!".faConvert();
+                txError.GetComponent<Text>().text = Fa.faConvert("سکه کافی ندارید!");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
                 enterShop(17);
             }
@@ -246,7 +246,7 @@ public partial class MenuButtonScript : MonoBehaviour
             }
             else
             {
-                txError.GetComponent<Text>().text = "سکه کافی ندارید!".faConvert();
+                txError.GetComponent<Text>().text = Fa.faConvert("سکه کافی ندارید!");
                 txError.gameObject.GetComponent<Animator>().SetTrigger("RunScaleFade");
                 enterShop(17);
             }
@@ -407,7 +407,7 @@ public partial class MenuButtonScript : MonoBehaviour
         lastlvl--;
         PlayerPrefs.SetInt("yWhlv", lastlvl);
 
-        textlvl.text = ("مرحله  " + lastlvl).faConvert();
+        textlvl.text = Fa.faConvert("مرحله  " + lastlvl);
     }
 
     void PlaySound(AudioClip soundClip)
@@ -493,7 +493,7 @@ public partial class MenuButtonScript : MonoBehaviour
 
     public void UpdateCc()
     {
-        SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
+        SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
     }
 
     public void enterShop(int fromState)
@@ -508,7 +508,7 @@ public partial class MenuButtonScript : MonoBehaviour
             PlaySound(alllaudio[2]);
             state = 1;
             SS.SetActive(true);
-            SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
+            SS.transform.GetChild(1).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
 
         }
     }
@@ -581,7 +581,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 PlayerPrefs.SetInt("lxRvClFk", coins - 10);
                 PlayerPrefs.SetInt("SrvSeVd", PlayerPrefs.GetInt("SrvSeVd", 0) + 1);
                 showDialog(" +12 سکه اضافه شد\nدر صورتی که به سکه بیشتری\nاحتیاج دارید وارد فروشگاه\nشوید", true);
-                About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
+                About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
                 // countVd moves 0 → 1 → 2 → 3. This callback does nothing to the count once it
                 // reaches 3, so something else must set it back to 0 when the lock ends.
                 if (countVd == 0)
@@ -683,7 +683,7 @@ public partial class MenuButtonScript : MonoBehaviour
     public void showDialog(string expl, bool showBtn)
     {
         Dialog.SetActive(true);
-        Dialog.GetComponentInChildren<Text>().text = expl.faConvert();
+        Dialog.GetComponentInChildren<Text>().text = Fa.faConvert(expl);
         Dialog.transform.GetChild(2).gameObject.SetActive(showBtn);
     }
 
@@ -738,7 +738,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 About.transform.GetChild(2).gameObject.GetComponentInChildren<Text>().text = "_";
             teleClicked = false;
             insClicked = false;
-            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
+            About.transform.GetChild(8).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
             if (pkgchk == true)
             {
                 chkgftInsl();
@@ -757,8 +757,8 @@ public partial class MenuButtonScript : MonoBehaviour
                         // pkSlct.Length + 1 entries.
                         string[] gameNames = new string[] { "بازی", "خواستگاری", "مرشد", "سلطان قلبها", "چوپان", "معجون", "شاهدخت" };
                         cnvs.transform.GetChild(4).gameObject.SetActive(true);
-                        cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = (" +50 سکه جایزه نصب\nبازی " + gameNames[gfDgShw]).faConvert();
-                        cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = ("" + (coins - 10)).faConvert();
+                        cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(0).gameObject.GetComponent<Text>().text = Fa.faConvert(" +50 سکه جایزه نصب\nبازی " + gameNames[gfDgShw]);
+                        cnvs.transform.GetChild(4).transform.GetChild(0).gameObject.GetComponentInChildren<Text>().text = Fa.faConvert("" + (coins - 10));
                         cnvs.transform.GetChild(4).transform.GetChild(1).transform.GetChild(1).GetComponent<Button>().interactable = true;
                         gfDgShw = 0;
                         // The balance is read for the dialog before the 50 coins are added, so the
