@@ -152,8 +152,8 @@ public partial class MenuButtonScript : MonoBehaviour {
             {
                 form.AddField("NmMr", "updated");
             }
-            // The score band comes from ligTemp capped at 5: min = league*100, max = (league+1)*100. The
-            // top band widens its max, so ligTemp 2 gives 200..300, and 5 or more gives 500..2000.
+            // The score band comes from ligTemp capped at 5: min = league*100, max = (league+1)*100.
+            // The top band widens its max, so ligTemp 2 gives 200..300, and 5 or more gives 500..2000.
             int league = ligTemp;
             if (ligTemp > 5)
                 league = 5;
@@ -164,7 +164,7 @@ public partial class MenuButtonScript : MonoBehaviour {
             }
             form.AddField("myDv", hDmDv);
             form.AddField("MSr", "" + (int.Parse(decode(PlayerPrefs.GetString("uHnScll", "MTA="))) - 10));
-            form.AddField("mnScr", "" + (league) * 100);
+            form.AddField("mnScr", "" + league * 100);
             form.AddField("mxScr", "" + maxScr);
 
             Debug.Log("Fr: " + PlayerPrefs.GetString("FGuuFr"));

@@ -155,7 +155,7 @@ public partial class MenuButtonScript : MonoBehaviour
         Ch1 = cnvs.transform.GetChild(3).GetChild(0).gameObject;
         Ch2 = cnvs.transform.GetChild(3).GetChild(1).gameObject;
         LayGm = About.transform.GetChild(5).gameObject;
-        // score carries an offset of 10. The hundreds of the remainder pick the league icon
+        // The score carries an offset of 10. The hundreds of the remainder pick the league icon
         // (ligTemp), and the rest (0 to 99) sets the progress bar width at 0.0129 per point, so
         // 100 points would be 1.29 wide.
         ligTemp = (score - 10) / 100;
