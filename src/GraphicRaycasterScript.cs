@@ -52,6 +52,8 @@ public class GraphicRaycasterScript : MonoBehaviour
 
     void Drag()
     {
+        Vector2 position = CurrentTouchPosition;
+
         //Set up the new Pointer Event
         m_PointerEventData = new PointerEventData(m_EventSystem);
         //Set the Pointer Event Position to that of the mouse position

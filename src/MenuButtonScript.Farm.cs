@@ -107,7 +107,7 @@ public partial class MenuButtonScript : MonoBehaviour
         allIncom = 0;
         // The clock is in milliseconds from DateTime ticks. The gift is ready once the time since
         // `day` reaches timeLft, in the same unit.
-        timeDiff = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - day);
+        timeDiff = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond - day;
 
         if (timeDiff >= timeLft)
         {
@@ -131,7 +131,7 @@ public partial class MenuButtonScript : MonoBehaviour
                 long firstPlay = System.Convert.ToInt64(PlayerPrefs.GetString("PLYdy", (System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond).ToString()));
                 // The value is whole days, because 86400000 ms is 24 hours. For example, 200000000
                 // ms gives 2.
-                long DaysGone = ((System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond) - firstPlay) / 86400000;
+                long DaysGone = (System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond - firstPlay) / 86400000;
 
                 Debug.Log("DaysGone:" + DaysGone);
 
