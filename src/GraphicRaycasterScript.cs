@@ -73,7 +73,7 @@ public class GraphicRaycasterScript : MonoBehaviour
                 draggedObject = result.gameObject;
                 for (int i = 0; i < gmmaneder.getWrdBtn().Count; i++)
                 {
-                        WordScript wrdScript = (gmmaneder.getWrdBtn()[i]).GetComponent<WordScript>();
+                        WordScript wrdScript = gmmaneder.getWrdBtn()[i].GetComponent<WordScript>();
                         if (draggedObject.name == wrdScript.getNumWrd().ToString() && !wrdScript.isTouched())
                         {
                             wrdScript.setTouched(true);
@@ -98,7 +98,7 @@ public class GraphicRaycasterScript : MonoBehaviour
         draggingItem = false;
         for (int i = 0; i < gmmaneder.getWrdBtn().Count; i++)
         {
-            WordScript wrdScript = (gmmaneder.getWrdBtn()[i]).GetComponent<WordScript>();
+            WordScript wrdScript = gmmaneder.getWrdBtn()[i].GetComponent<WordScript>();
             wrdScript.setTouched(false);
         }
         gmmaneder.checkValid();

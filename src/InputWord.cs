@@ -58,12 +58,12 @@ public class InputWord : MonoBehaviour
                     draggedObject = tch.transform.gameObject;
                     for (int i = 0; i < gmmaneder.getWrdBtn().Count; i++)
                     {
-                        wrdScript = (gmmaneder.getWrdBtn()[i]).GetComponent<WordScript>();
+                        wrdScript = gmmaneder.getWrdBtn()[i].GetComponent<WordScript>();
                         if (draggedObject.name == wrdScript.getNumWrd().ToString())
                         {
                             if (chlsTyp == 0 || chlsTyp == 1)
                             {
-                                (gmmaneder.getWrdBtn()[i]).GetComponentInChildren<SpriteRenderer>().color = wrdColor;
+                                gmmaneder.getWrdBtn()[i].GetComponentInChildren<SpriteRenderer>().color = wrdColor;
                             }
                             else if (chlsTyp == 2)
                             {

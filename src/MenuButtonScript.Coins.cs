@@ -687,9 +687,9 @@ public partial class MenuButtonScript : MonoBehaviour
         Dialog.transform.GetChild(2).gameObject.SetActive(showBtn);
     }
 
-    public void SetState(int statee)
+    public void SetState(int newState)
     {
-        state = statee;
+        state = newState;
     }
 
     public void TeleButton()

@@ -418,12 +418,12 @@ public partial class MenuButtonScript : MonoBehaviour
     }
     void submitIfNot(int reqUsr)
     {
-        WWWForm form1 = new WWWForm();
-        string url1 = urlBase + "/InsVsGvdv.php";
+        WWWForm form = new WWWForm();
+        string url = urlBase + "/InsVsGvdv.php";
 
-        form1.AddField("upRn", "0");
-        form1.AddField("NmMr", string.Empty);
-        form1.AddField("CdUr", string.Empty);
+        form.AddField("upRn", "0");
+        form.AddField("NmMr", string.Empty);
+        form.AddField("CdUr", string.Empty);
 
 
         // AndroidJavaClass calls only work on a device, so the editor uses Unity's own identifier.
@@ -431,10 +431,10 @@ public partial class MenuButtonScript : MonoBehaviour
             deviceId = SystemInfo.deviceUniqueIdentifier;
         else
             deviceId = generateDeviceUniqueIdentifier(false);
-        form1.AddField("CdMy", deviceId);
-        WWW www1 = new WWW(url1, form1);
+        form.AddField("CdMy", deviceId);
+        WWW www = new WWW(url, form);
 
-        StartCoroutine(WaitForInsr(www1, reqUsr));
+        StartCoroutine(WaitForInsr(www, reqUsr));
     }
     /// <summary>
     /// Both dialog buttons stay disabled while a request is in flight. Every reply path re-enables

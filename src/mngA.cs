@@ -93,7 +93,7 @@ public class mngA : MonoBehaviour {
 			uiB.transform.GetChild(3).gameObject.SetActive(true);
 			uiB.transform.GetChild(3).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
 			{
-				GetComponent<NativeShareScript>().OpenBrowser( (pkSlct[nmSlct]));
+				GetComponent<NativeShareScript>().OpenBrowser(pkSlct[nmSlct]);
 			});
 		}
 
