@@ -159,7 +159,7 @@ public partial class MenuButtonScript : MonoBehaviour
         else if (hlpNmMz == 12 && lastfsl >= 2 && state == 17)
         {
             showHlp("حالا با لمس دکمه انتخاب\nمترسک اول رو انتخاب\nکن ... ", false, true, new Vector2(-1.2f, -1.9f), 32f, "Hnd0Mv", 0);
-            // Deadline is in milliseconds (ticks / 10000) and is kept as a string because
+            // Deadline is in milliseconds and is kept as a string because
             // PlayerPrefs has no long setter. Now + 21,600,000 ms puts the first reminder 6 hours
             // out.
             PlayerPrefs.SetString("MtRmPO", (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + 21600000).ToString());

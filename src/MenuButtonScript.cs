@@ -529,9 +529,8 @@ public partial class MenuButtonScript : MonoBehaviour
         }
         if (state == 3 && countVd == 3)
         {
-            // differUnlk counts down as unlockStrtTm minus the current time in milliseconds
-            // (DateTime ticks are 100 ns, so ticks / 10000 gives ms), which means unlockStrtTm
-            // holds the moment the video unlock ends, not when it started.
+            // differUnlk counts down as unlockStrtTm minus the current time in milliseconds, which
+            // means unlockStrtTm holds the moment the video unlock ends, not when it started.
             differUnlk = unlockStrtTm - DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             // Each step takes the whole units off the top and keeps the remainder for the next
             // unit. For example, 3,725,000 ms gives 1 hour, then 2 minutes, then 5 seconds.
